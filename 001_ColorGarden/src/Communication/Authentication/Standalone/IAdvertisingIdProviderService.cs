@@ -1,0 +1,10 @@
+namespace ColorGarden.Communication.Authentication.Standalone
+{
+    public interface IAdvertisingIdProviderService
+    {
+        /// <summary>
+        /// Synchronous counterpart of IAdvertisingIdProvider.GetAdvertisingId.
+        /// </summary>
+        string GetAdvertisingId();
+    }
+}

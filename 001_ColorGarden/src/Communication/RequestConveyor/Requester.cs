@@ -1,0 +1,26 @@
+using ApiCommunication.API.Infra;
+using ApiCommunication.API.Infra.Conveyor;
+
+namespace ColorGarden.Communication.RequestConveyor
+{
+    /// <summary>
+    /// The request pipeline: steps run in array order around the actual request.
+    /// </summary>
+    public class Requester : RequestConveyor
+    {
+        public Requester(
+            RepeatRequestConveyorStep step1,
+            EnableCommunicationConveyorStep step2,
+            ExpiredSessionTokenRequestConveyorStep step3,
+            ApiRequestManager apiRequestManager) : 
+            base(apiRequestManager)
+        {
+            // Communication is checked before the repeat step, so requests are rejected before any
+            // retry.
+            Steps = new IRequestConveyorStep[]
+            {
+                step2, step1
+            };
+        }
+    }
+}

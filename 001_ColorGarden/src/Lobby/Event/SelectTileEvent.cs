@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace ColorGarden.Lobby.Event
+{
+    /// <summary>
+    /// Tile selection at Coords. SpendEnergy says whether selecting the tile costs packs.
+    /// </summary>
+    public class SelectTileEvent
+    {
+        public Vector2Int Coords { get; }
+        
+        public bool SpendEnergy { get; }
+
+        public SelectTileEvent(Vector2Int coords, bool spendEnergy)
+        {
+            Coords = coords;
+            SpendEnergy = spendEnergy;
+        }
+    }
+}

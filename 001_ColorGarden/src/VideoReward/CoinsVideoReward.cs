@@ -1,0 +1,33 @@
+using Infra.AdVideoReward;
+using Infra.Core;
+
+namespace ColorGarden.VideoReward
+{
+    public class CoinsRewardResult : IVideoRewardResult
+    {
+        public float CoinsRewardValue { get; set; }
+    }
+    
+    public class CoinsVideoReward : VideoRewardBase<CoinsRewardResult>
+    {
+        /// <summary>
+        /// The same result object is returned on every call, so RewardValue writes show through
+        /// Result.
+        /// </summary>
+        private readonly CoinsRewardResult _result = new CoinsRewardResult();
+        
+        public override int PlayCountPerDate { get; set; }
+
+        public override CoinsRewardResult Result => _result;
+        
+        public float RewardValue
+        {
+            get => _result.CoinsRewardValue;
+            set => _result.CoinsRewardValue = value;
+        }
+
+        public CoinsVideoReward(ILocalStorage localStorage, IVideoRewardService videoRewardService) : 
+            base(localStorage, videoRewardService)
+        { }
+    }
+}

@@ -1,0 +1,18 @@
+using Infra.AdVideoReward;
+using Infra.Core;
+
+namespace ColorGarden.VideoReward
+{
+    public class InterstitialVideoReward : VideoRewardBase<IVideoRewardResult>
+    {
+        public override int PlayCountPerDate { get; set; }
+        /// <summary>
+        /// Never assigned, so Result is always null for interstitials.
+        /// </summary>
+        public override IVideoRewardResult Result { get; }
+
+        public InterstitialVideoReward(ILocalStorage localStorage, IVideoRewardService videoRewardService)
+            : base(localStorage, videoRewardService)
+        { }
+    }
+}

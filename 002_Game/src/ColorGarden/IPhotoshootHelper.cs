@@ -1,0 +1,10 @@
+namespace ColorGarden
+{
+    public interface IPhotoshootHelper
+    {
+        /// <summary>
+        /// Returns a string for the saved photo.
+        /// </summary>
+        string SavePhotoForSharing();
+    }
+}

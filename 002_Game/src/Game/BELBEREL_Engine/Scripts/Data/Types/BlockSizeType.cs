@@ -1,0 +1,11 @@
+namespace Game.BELBEREL_Engine.Scripts.Data.Types
+{
+    /// <summary>
+    /// Backed by a byte so each value fits in one byte.
+    /// </summary>
+    public enum BlockSizeType : byte
+    {
+        OneByOne,
+        TwoByTwo
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Game.Scripts.Data
+{
+    /// <summary>
+    /// Tuning values for the motion after a drag ends.
+    /// </summary>
+    [CreateAssetMenu(fileName = "End Drag Event Config")]
+    public class EndDragEventConfig : ScriptableObject
+    {
+        public float Duration = 2f;
+        public int OffsetMultiplier = 20;
+        public int Speed = 5;
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using Infra.AudioManager;
+
+namespace Game.Scripts.UI.GameTopPanel
+{
+    public interface IBlockBoxView : IBesierPointable, IViewAudioRequester
+    {
+        /// <summary>
+        /// Raised when more is requested from the block box.
+        /// </summary>
+        event Action AddMoreCoinsClicked;
+        string TimeValue { get; set; }
+        int BlockEnergyAmount { get; set; }
+        /// <summary>
+        /// Shows the time until the next energy arrives.
+        /// </summary>
+        void UpdateNextEnergyTimer(TimeSpan timeSpan);
+    }
+}

@@ -1,0 +1,21 @@
+using Assets.Scripts.UI;
+using UnityEngine;
+
+[RequireComponent(typeof(TextAdapter))]
+public class MultiplatformText : MonoBehaviour
+{
+    [TextArea(15, 20)]
+    [SerializeField] private string _iosText;
+    [TextArea(15, 20)]
+    [SerializeField] private string _androidText;
+
+    private TextAdapter _adapter;
+
+    private void Start()
+    {
+        _adapter = GetComponent<TextAdapter>();
+
+        // Every platform other than Android, including the editor, gets the iOS text.
+        _adapter.text = Application.platform == RuntimePlatform.Android ? _androidText : _iosText;
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+public class AnalyticsEventRVShown : AnalyticsEventBase
+{
+    public int adNumber;
+    public string adType;
+
+    /// <summary>
+    /// Must match AnalyticsEventTypes.RVShown so consumers keyed on those constants see this event.
+    /// </summary>
+    public override string EventName => "RV_Shown";
+
+    public override Dictionary<string, object> Data => new Dictionary<string, object>(base.Data)
+    {
+        { "Ad_Type", adType },
+        { "Ad_Number", adNumber },
+    };
+}

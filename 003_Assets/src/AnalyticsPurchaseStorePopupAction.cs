@@ -1,0 +1,4 @@
+public enum AnalyticsPurchaseStorePopupAction
+{
+    Open, Close
+}

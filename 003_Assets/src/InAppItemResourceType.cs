@@ -1,0 +1,5 @@
+public enum InAppItemResourceType
+{
+    Coins,
+    Packs
+}

@@ -1,0 +1,6 @@
+public enum PurchaseStoreType
+{
+    VipStore,
+    SubscriptionStore,
+    RegularStore
+}
