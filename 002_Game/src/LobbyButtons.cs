@@ -50,7 +50,7 @@ public class LobbyButtons : MonoBehaviour, IViewAudioRequester
 
     private void Show()
     {
-        global::JniSdk.CallPosAds("intervalmainmenu", "StartGame");
+        Core.HyperEngine.JniSdk.CallPosAds("intervalmainmenu", "StartGame");
     }
 
     /// <summary>

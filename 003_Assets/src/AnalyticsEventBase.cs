@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Jelly.Environments;
 
 /// <summary>
 /// Common fields sent with every event; subclasses extend Data by copying base.Data and adding

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ColorGarden;
-using Jelly.Environments;
 
 /// <summary>
 /// Reports, per map id, stars reached and still needed, decorations drawn and still needed, and

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ColorGarden;
-using Jelly.Environments;
 
 /// <summary>
 /// Unlike Session_End, only the reached stars per map are sent.

@@ -7,7 +7,7 @@ using Game.Scripts.UI.Game;
 
 namespace ColorGarden.TileBuilder
 {
-    public class BlockSelectorView : MonoBehaviour, IBlockSelectorTutorial
+    public class BlockSelectorView : MonoBehaviour, IBlockSelector, IBlockSelectorTutorial
     {
         [SerializeField] private BlockButton _blockButtonPrefab;
         [SerializeField] private RectTransform _blockButtonContainer;

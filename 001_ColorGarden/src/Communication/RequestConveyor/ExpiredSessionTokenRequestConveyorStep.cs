@@ -40,7 +40,7 @@ namespace ColorGarden.Communication.RequestConveyor
                     //to preserve stack trace
                     ExceptionDispatchInfo.Capture(e).Throw();
                 }            
-                catch (Exception)
+                catch (Exception) when (response != null)
                 {
                     return response;
                 }

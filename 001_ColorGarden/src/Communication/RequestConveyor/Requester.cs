@@ -6,7 +6,7 @@ namespace ColorGarden.Communication.RequestConveyor
     /// <summary>
     /// The request pipeline: steps run in array order around the actual request.
     /// </summary>
-    public class Requester : RequestConveyor
+    public class Requester : ApiCommunication.API.Infra.Conveyor.RequestConveyor
     {
         public Requester(
             RepeatRequestConveyorStep step1,
@@ -19,7 +19,7 @@ namespace ColorGarden.Communication.RequestConveyor
             // retry.
             Steps = new IRequestConveyorStep[]
             {
-                step2, step1
+                step2, step1, step3
             };
         }
     }

@@ -207,7 +207,7 @@ namespace Assets.Scripts
 				newBlock.SetColorPosition(GetBlockPosition(tileData, newBlock.Coord));
 			}
 			
-			newBlock.Init(idByIndexListForText[Tuple.Create(blockData.Id,coord.y)], position, blockData, graphic, isCompletedBlock: isActive);
+			newBlock.Init(idByIndexListForText[Tuple.Create(blockData.Id,coord.y)], position, blockData, graphic, completed: isActive);
 			newBlock.Clicked += OnClicked;
 			newBlock.PointerDown += OnPointerDown;
 			

@@ -1,4 +1,3 @@
-using ColorGarden.Scripts.Data;
 using JellyTools.Utils;
 using System.Collections.Generic;
 using System.Linq;

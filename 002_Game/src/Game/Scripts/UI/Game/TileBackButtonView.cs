@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace Game.Scripts.UI.Game
 {
-  public class TileBackButtonView : MonoBehaviour, ITileBackButtonView
+  public class TileBackButtonView : MonoBehaviour, ITileBackButtonView, ITileBackButtonTutorial
   {
     /// <summary>
     /// Looks up the component on every read instead of caching it.

@@ -4,7 +4,6 @@ using Game.Scripts.Utilities;
 using Infra.AtoB;
 using Infra.AudioManager;
 using TMPro;
-using Tools;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,14 +2,12 @@ using System;
 using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Scripts;
-using Assets.Scripts.FreeEconomyRewards;
 using AudioManager;
 using Core.HyperEngine.Scripts.Engine;
 using Game.BELBEREL_Engine.Scripts.Common;
 using Game.Scripts.Data;
 using Game.Scripts.Game;
 using Game.Scripts.Model;
-using Game.Scripts.Utils;
 using Infra.AtoB;
 using Infra.AudioManager;
 using UnityEngine;
@@ -202,7 +200,7 @@ namespace Game.Scripts.UI.GameTopPanel
         public void AddVipEnergyPacksInstantly()
         {
             var updatedEnergyAmount = GameManager.instance.GetBlockEnergy().Amount + _vipSubscriptionConfig.EnergyInstantly;
-            UpdateEnergyAmount(updatedEnergyAmount, BlockEnergyType.Add, "Purchase/VipPackagesInstantly");
+            UpdateEnergyAmount(updatedEnergyAmount, BlockEnergyType.Package, "Purchase/VipPackagesInstantly");
             // Recomputed after adding energy so the cap reflects the current VIP state before it
             // is compared with the new amount.
             InitializeGameResourcesConfigs();
@@ -307,7 +305,7 @@ namespace Game.Scripts.UI.GameTopPanel
         {
             if (!PlayerProgression.FirstLaunch) return;
 
-            GameManager.instance.UpdateBlockEnergyAmount(_gameResourcesConfig.StartEnergy, BlockEnergyType.Add, "Initialize First Launch Block Energy Amount", false);
+            GameManager.instance.UpdateBlockEnergyAmount(_gameResourcesConfig.StartEnergy, BlockEnergyType.Package, "Initialize First Launch Block Energy Amount", false);
             // Uses exact equality with the cap. Any other amount starts a refill period.
             GameManager.instance.UpdateBlockEnergyTimer(GameManager.instance.GetBlockEnergy().Amount == MaxEnergyAmount
                 ? DateTime.MinValue
@@ -370,7 +368,7 @@ namespace Game.Scripts.UI.GameTopPanel
             // 28 + 5 with a cap of 30 stores 30, and the timer becomes DateTime.MinValue.
             GameManager.instance.UpdateBlockEnergyAmount(
                 Mathf.Clamp(GameManager.instance.GetBlockEnergy().Amount + energy, 0, MaxEnergyAmount),
-                BlockEnergyType.Add, "FreeEconomy/PackagesByFreeTimerReward");
+                BlockEnergyType.Package, "FreeEconomy/PackagesByFreeTimerReward");
 
             GameManager.instance.UpdateBlockEnergyTimer(
                 IsEnergyEqualOrMoreThenCap
@@ -523,7 +521,7 @@ namespace Game.Scripts.UI.GameTopPanel
             AtoBDataExtended result = new AtoBDataExtended();
             // Every reward type other than Coin flies to the energy counter.
             result.segment = AtoBUtiles.CalculateSegment(_startAnimationPoint,
-                type == ColorGarden.RewardType.Coin ? _finishCoinAnimationPoint : _finishEnergyAnimationPoint, Camera.main);
+                type == ColorGarden.RewardType.Coins ? _finishCoinAnimationPoint : _finishEnergyAnimationPoint, Camera.main);
             result.count = count;
             result.movingObject = rewardPrefub;
             // A missing preset leaves motionData null.

@@ -6,8 +6,8 @@ using ColorGarden;
 using Game.BELBEREL_Engine.Scripts.Data;
 using Game.Scripts.Game;
 using UnityEngine;
-using Utils;
 using Random = UnityEngine.Random;
+using MapData = Assets.Game.BELBEREL_Engine.Scripts.Data.MapData;
 
 namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
 {

@@ -1,0 +1,9 @@
+namespace Infra.AdVideoReward
+{
+    /// <summary>
+    /// What a reward video grants.
+    /// </summary>
+    public interface IVideoRewardResult
+    {
+    }
+}

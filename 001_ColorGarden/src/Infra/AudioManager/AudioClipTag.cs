@@ -1,0 +1,7 @@
+namespace Infra.AudioManager
+{
+    public static class AudioClipTag
+    {
+        public const string ButtonClicked = "ButtonClicked";
+    }
+}

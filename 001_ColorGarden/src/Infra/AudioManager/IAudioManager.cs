@@ -1,0 +1,9 @@
+namespace Infra.AudioManager
+{
+    /// <summary>
+    /// The audio manager as controllers get it; views get it as IViewAudioManager.
+    /// </summary>
+    public interface IAudioManager : IViewAudioManager
+    {
+    }
+}
