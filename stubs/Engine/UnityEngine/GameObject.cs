@@ -26,7 +26,8 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            _transform = new Transform();
+            // Every object here stands on the UI canvas, so each gets the UI's RectTransform.
+            _transform = new RectTransform();
             AttachInternal(_transform);
             EngineLoop.Register(this);
             foreach (Type type in components)

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using XLog;
 using JellyTools.Appsflyer;
+using JellyTools.Utils;
 
 namespace ColorGarden.Initialization.Service
 {
@@ -59,16 +60,22 @@ namespace ColorGarden.Initialization.Service
         
         private void InitializeListener()
         {
+            _conversionDataSource = new TaskCompletionSource<AppsflyerConversionData>();
+            var callbacks = CreateAppsFlyerTrackerCallbacks();
+            callbacks.ConversionDataReceived += AppsflyerTrackerCallbacksOnReceiveConversionData;
+            callbacks.ConversionDataFailed += AppsflyerTrackerCallbacksOnReceiveConversionDataError;
+            AppsFlyer.init(DevKey, AppsflyerTrackerCallbacksComponentName);
         }
 
         private void AppsflyerTrackerCallbacksOnReceiveConversionData(string rawConversionData)
         {
-            
+            _conversionDataSource.TrySetResult(JsonUtil.Deserialize<AppsflyerConversionData>(rawConversionData));
         }
 
         private void AppsflyerTrackerCallbacksOnReceiveConversionDataError(string error)
         {
-            
+            Logger.Error(error);
+            _conversionDataSource.TrySetException(new System.Exception(error));
         }
     }
 }

@@ -1,0 +1,4 @@
+using Xunit;
+
+// The tests share the engine's static state (frame loop, objects, PlayerPrefs path).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]

@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using ColorGarden.Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace ColorGarden.Tests
+{
+    /// <summary>
+    /// Starts the game as the host does, on a save folder of its own, and plays it frame by frame.
+    /// </summary>
+    public static class GameBoot
+    {
+        public const int ServerPort = 5187;
+
+        /// <summary>
+        /// A new save folder, so the next start is a first launch.
+        /// </summary>
+        public static string NewSave()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "cg-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>
+        /// Loads the scenes from Init on the given save, approves the terms and waits for the game
+        /// scene's lobby or tutorial tile.
+        /// </summary>
+        public static void Start(string save, SystemLanguage language = SystemLanguage.English, int port = ServerPort)
+        {
+            EngineLoop.Reset();
+            ResetStatics();
+            Application.persistentDataPath = save;
+            Application.platform = RuntimePlatform.Android;
+            Application.systemLanguage = language;
+            Scenes.Register(port);
+            SceneManager.LoadScene(0);
+            Until(() => Find("_agreeButton") != null);
+            Tap("_agreeButton");
+            Until(() => Find("_worldTitle") != null || Find("_blockButtonContainer") != null);
+        }
+
+        /// <summary>
+        /// Puts the game's static state back as a new process has it, so a second start is a relaunch.
+        /// </summary>
+        private static void ResetStatics()
+        {
+            foreach (Type type in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                    {
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                    }
+                }
+                type.TypeInitializer?.Invoke(null, null);
+            }
+        }
+
+        /// <summary>
+        /// Runs frames, letting real time pass for server answers, until the condition holds.
+        /// </summary>
+        public static void Until(Func<bool> condition, float seconds = 10f)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                {
+                    throw new TimeoutException("The game did not reach the expected state in time.");
+                }
+                EngineLoop.Step();
+                Thread.Sleep(1);
+            }
+            EngineLoop.Run(0.2f);
+        }
+
+        /// <summary>
+        /// The first active object with this name, or null.
+        /// </summary>
+        public static GameObject Find(string name)
+        {
+            return SceneManager.GetActiveScene().GetRootGameObjects()
+                .SelectMany(root => root.GetComponentsInChildren<Transform>())
+                .Select(t => t.gameObject)
+                .FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+        }
+
+        public static string Text(string name)
+        {
+            return Find(name).GetComponent<TMPro.TMP_Text>()?.text ?? Find(name).GetComponent<Text>().text;
+        }
+
+        /// <summary>
+        /// Clicks the named button as the player does, then runs a few frames.
+        /// </summary>
+        public static void Tap(string name)
+        {
+            Find(name).GetComponent<Button>().onClick.Invoke();
+            EngineLoop.Run(0.2f);
+        }
+    }
+}
