@@ -18,7 +18,7 @@ namespace ColorGarden.Host
     internal static class Program
     {
         private const float FrameTime = 1f / 60f;
-        private const string Usage = "commands: tap <object name or path> | wait <seconds> | send <object> <method> <argument> | show | quit";
+        private const string Usage = "commands: tap <object name or path>[#n] | wait <seconds> | send <object> <method> <argument> | show | quit";
 
         private static readonly System.Diagnostics.Stopwatch _clock = System.Diagnostics.Stopwatch.StartNew();
         private static TimeSpan _due;
@@ -122,10 +122,18 @@ namespace ColorGarden.Host
         /// </summary>
         private static void Tap(string target)
         {
+            // "name#n" taps the n-th match, as clones of one prefab share their name.
+            int hash = target.LastIndexOf('#');
+            if (!(hash > 0 && int.TryParse(target.Substring(hash + 1), out int index)))
+            {
+                index = 1;
+                hash = target.Length;
+            }
+            target = target.Substring(0, hash);
             GameObject go = null;
             foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
             {
-                go = go ?? Find(root.transform, "", target);
+                go = go ?? Find(root.transform, "", target, ref index);
             }
             IPointerClickHandler[] handlers = go == null ? new IPointerClickHandler[0]
                 : go.GetComponents<IPointerClickHandler>().Where(h => ((Behaviour)h).isActiveAndEnabled).ToArray();
@@ -151,22 +159,22 @@ namespace ColorGarden.Host
         }
 
         /// <summary>
-        /// The first active object, depth first, whose name, path from its root or end of path is <paramref name="target"/>.
+        /// The index-th active object (counted down), depth first, whose name, path from its root or end of path is <paramref name="target"/>.
         /// </summary>
-        private static GameObject Find(Transform t, string parentPath, string target)
+        private static GameObject Find(Transform t, string parentPath, string target, ref int index)
         {
             if (!t.gameObject.activeInHierarchy)
             {
                 return null;
             }
             string path = parentPath + t.name;
-            if (t.name == target || path == target || path.EndsWith("/" + target, StringComparison.Ordinal))
+            if ((t.name == target || path == target || path.EndsWith("/" + target, StringComparison.Ordinal)) && --index == 0)
             {
                 return t.gameObject;
             }
             foreach (Transform child in t.Cast<Transform>().ToArray())
             {
-                GameObject found = Find(child, path + "/", target);
+                GameObject found = Find(child, path + "/", target, ref index);
                 if (found != null)
                 {
                     return found;

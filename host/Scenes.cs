@@ -62,6 +62,11 @@ namespace ColorGarden.Host
             new GameObject("Appsflyer").AddComponent<AppsflyerExecuter>();
             var sender = new GameObject("Analytics").AddComponent<AnalyticsEventSender>();
             sender.eventsURL = sender.debugEventURL = $"http://127.0.0.1:{port}/events";
+            sender.ipURL = $"http://127.0.0.1:{port}/ip";
+            sender.gameID = "ColorGarden";
+            sender.UseAmazonSQS = false;
+            Set(sender, "_timeout", 10f);
+            Set(sender, "_maxRetryAmount", 2);
 
             var canvas = new GameObject("Canvas");
             canvas.AddComponent<Canvas>();
@@ -88,50 +93,83 @@ namespace ColorGarden.Host
             };
             Prefab(Add<TileManager>(canvas), "_tilePrefab", prefabs);
             Add<GameManager>(canvas);
-            Add<GameUIManager>(canvas);
+            var gameUI = Add<GameUIManager>(canvas);
+            Get<ShareButton>(gameUI, "_shareButton").gameObject.SetActive(false);
+            // The level-up text fades in and out with its label.
+            var levelUp = Get<UIAppearance>(gameUI, "_levelUpTextAppearance");
+            Set(levelUp, "_useFade", true);
+            levelUp.gameObject.AddComponent<Assets.Scripts.UI.TextAdapter>();
             var topPanel = Add<TopPanelView>(canvas);
             Set(topPanel, "_gameResourcesConfig", resources);
             Set(topPanel, "_vipSubscriptionConfig", vip);
-            Add<MainUI>(canvas);
+            // The tutorial's screen blocker shows only while the tutorial guides the player.
+            Add<MainUI>(canvas).TutorialBlocker.gameObject.SetActive(false);
             Add<PopupManager>(canvas);
             Add<Tutorial>(canvas);
-            Add<Panner>(canvas);
-            Add<PinchZoom>(canvas);
+            // The panner drags the world map and the pinch zoom scales the scene's canvas; each uses the other.
+            var panner = Add<Panner>(canvas);
+            var zoom = Add<PinchZoom>(canvas);
+            Link(panner, "_target", Get<RectTransform>(canvas.GetComponentInChildren<TileManager>(), "_tileContainer"));
+            Link(panner, "_canvasZoom", zoom);
+            Link(zoom, "_panner", panner);
+            Link(zoom, "canvas", canvas.GetComponent<Canvas>());
             Add<InteractiveButton>(canvas);
-            Add<WorldNavigationBar>(canvas);
-            Add<CoinsView>(canvas);
+            // The gallery's spot for the navigation bar lies apart from the bar, lower on the screen.
+            Transform checkpoint = Get<Transform>(Add<WorldNavigationBar>(canvas), "_checkpoint");
+            checkpoint.SetParent(canvas.transform);
+            checkpoint.localPosition = new Vector3(0f, -400f, 0f);
+            // The collect timer and the collect button sit in the two states the coins view switches.
+            var coins = Add<CoinsView>(canvas);
+            Get<Component>(coins, "_collectTimerText").transform.SetParent(Get<GameObject>(coins, "_timerState").transform);
+            Get<Component>(coins, "_collectButton").transform.SetParent(Get<GameObject>(coins, "_collectState").transform);
+            Get<Component>(coins, "_readyToCollectCoinsAmount").transform.SetParent(Get<GameObject>(coins, "_collectState").transform);
             Add<BlockBoxView>(canvas);
             Add<BottomPanelView>(canvas);
             var gallery = Add<GalleryUI>(canvas);
-            Prefab(gallery, "_levelButtonPrefab", prefabs);
+            var levelStars = Get<StarComponent>(Prefab(gallery, "_levelButtonPrefab", prefabs), "_starComponent");
+            Set(levelStars, "_starView", new[] { Add<StarView>(levelStars.gameObject),
+                Add<StarView>(levelStars.gameObject), Add<StarView>(levelStars.gameObject) });
             var galleryPanel = Get<GameObject>(gallery, "_panel");
             Get<Transform>(gallery, "_gridContainer").SetParent(galleryPanel.transform);
             Get<Button>(gallery, "_closeButton").transform.SetParent(galleryPanel.transform);
             galleryPanel.SetActive(false);
-            Add<DebugPanel>(canvas);
+            var debugPanel = Add<DebugPanel>(canvas);
+            foreach (string control in new[] { "_adsButton", "_resetButton", "_coinsButton", "_energyButton", "_vipButton", "_expButton", "_adsBtnText", "_proxyAddress" })
+            {
+                // The panel's controls sit in its foldout, which the debug button opens.
+                Get<Component>(debugPanel, control).transform.SetParent(Get<GameObject>(debugPanel, "_panel").transform);
+            }
             Add<LoadingScreenView>(canvas);
-            Add<TileProgressView>(canvas);
-            Add<TileBackButtonView>(canvas);
+            // A tile's progress shows a star per layer, three at most.
+            var starComponent = Get<StarComponent>(Add<TileProgressView>(canvas), "_starComponent");
+            Set(starComponent, "_starView", new[] { Add<StarView>(starComponent.gameObject),
+                Add<StarView>(starComponent.gameObject), Add<StarView>(starComponent.gameObject) });
+            Add<TileBackButtonView>(canvas, false);
             Prefab(Add<BlockSelectorView>(canvas), "_blockButtonPrefab", prefabs);
             Add<PhotoshootHelper>(canvas);
             Add<MapUnlockEffect>(canvas);
-            Add<RateGameView>(canvas, false);
+            RateLayout(Add<RateGameView>(canvas));
             var terms = Add<TermsPopup>(canvas, false);
             terms.TermsOfServiceURL = "https://example.com/terms";
             terms.PrivacyPolicyURL = "https://example.com/privacy";
-            Add<SettingsPopup>(canvas, false);
+            TermsLayout(terms);
+            SettingsLayout(Add<SettingsPopup>(canvas, false));
             Add<SpentEnergyForColorTilePopup>(canvas, false);
-            Add<OutOfEnergyPopup>(canvas, false);
+            var outOfEnergy = Add<OutOfEnergyPopup>(canvas, false);
+            Set(outOfEnergy, "_onOffSprites", new[] { Resources.Load<Sprite>("Empty Block"), Resources.Load<Sprite>("Empty Block") });
+            Get<Button>(outOfEnergy, "_switchButton").gameObject.AddComponent<Image>();
             Add<OutOfCoinsPopup>(canvas, false);
             Add<MapUnlockPopup>(canvas, false);
             Add<MapUnlockAnimatedPopup>(canvas, false);
-            Add<VipPopup>(canvas, false);
+            Set(Add<VipPopup>(canvas, false), "_vipSubscriptionConfig", vip);
             Add<VipMemberPopup>(canvas, false);
             Add<CheatPopup>(canvas, false);
             Add<CollectHarvestingPopup>(canvas, false);
 
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();
             var installer = context.gameObject.AddComponent<GameSceneInstaller>();
+            StoreLayout(Get<PurchaseStoreUI>(installer, "_purchaseStore"), vip);
+            StoreLayout(Get<PurchaseStoreUI>(installer, "_purchaseVipStore"), vip);
             foreach (Transform view in context.transform)
             {
                 // The popups and stores bound by id start hidden until they are opened.
@@ -152,6 +190,80 @@ namespace ColorGarden.Host
                 communication
             };
             context.gameObject.AddComponent<GameSceneEntryPoint>();
+        }
+
+        /// <summary>
+        /// The store prefab's frames that Setup finds by path (title, VIP frame) and the frame holding
+        /// the coins boost label, with the shared VIP config asset.
+        /// </summary>
+        private static void StoreLayout(PurchaseStoreUI store, VipSubscriptionConfig vip)
+        {
+            Set(store, "_vipSubscriptionConfig", vip);
+            Transform safeArea = Child(Child(store.transform, "Strecher"), "SafeArea");
+            Child(safeArea, "Title").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            Child(safeArea, "VIPFRame");
+            Get<Component>(store, "_coinsPerMinBoostLabel").transform.SetParent(Child(safeArea, "CoinsBoost"));
+        }
+
+        /// <summary>
+        /// The settings prefab's rows: the sound row with its label, the title, the rate-us row that the
+        /// popup hides, and the sound button's off and on sprites.
+        /// </summary>
+        private static void SettingsLayout(SettingsPopup settings)
+        {
+            Transform body = Get<Component>(settings, "_body").transform;
+            Transform sound = Child(body, "Sound");
+            Get<Component>(settings, "_soundButton").transform.SetParent(sound);
+            Child(sound, "Text").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            Child(Child(body, "Settings"), "Text").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            Get<Component>(settings, "_rateUsButton").transform.SetParent(Child(body, "RateUs"));
+            Set(settings, "_soundBtnStates", new List<Sprite> { new Sprite { name = "SoundOff" }, new Sprite { name = "SoundOn" } });
+        }
+
+        /// <summary>
+        /// The rate-us view stays in the scene with its popup, holding both buttons, hidden until asked for.
+        /// </summary>
+        private static void RateLayout(RateGameView rate)
+        {
+            var popup = Get<GameObject>(rate, "_popup");
+            Get<Component>(rate, "_rateButton").transform.SetParent(popup.transform);
+            Get<Component>(rate, "_laterButton").transform.SetParent(popup.transform);
+            popup.SetActive(false);
+            Set(rate, "_storeURL", "https://example.com/store");
+        }
+
+        /// <summary>
+        /// The terms prefab's localized texts and its EN and CN link buttons, each pair shown in its
+        /// language.
+        /// </summary>
+        private static void TermsLayout(TermsPopup terms)
+        {
+            Child(terms.transform, "Text").gameObject.AddComponent<Assets.Core.HyperEngine.Scripts.Engine.Localization.LocalizedText>().key = "terms";
+            Child(Get<Component>(terms, "_agreeButton").transform, "Text").gameObject
+                .AddComponent<Assets.Core.HyperEngine.Scripts.Engine.Localization.LocalizedText>().key = "agree";
+            foreach (string language in new[] { "EN", "CN" })
+            {
+                var links = Child(terms.transform, "Links" + language).gameObject.AddComponent<LocalizedGameObject>();
+                string suffix = language == "CN" ? "CN" : "";
+                links.Language = language;
+                links.targets = new[] { Get<Component>(terms, "_privacyPolicy" + suffix).gameObject, Get<Component>(terms, "_termsOfService" + suffix).gameObject };
+            }
+        }
+
+        private static Transform Child(Transform parent, string name)
+        {
+            Transform child = new GameObject(name).transform;
+            child.SetParent(parent);
+            return child;
+        }
+
+        /// <summary>
+        /// Points a serialized field at another object of the scene, in place of the one filled in for it.
+        /// </summary>
+        private static void Link(Component owner, string field, Component target)
+        {
+            UnityEngine.Object.DestroyImmediate(Get<Component>(owner, field).gameObject);
+            Set(owner, field, target);
         }
 
         private static T Add<T>(GameObject parent, bool active = true) where T : Component

@@ -1,14 +1,20 @@
 using System.Threading;
+using System.Threading.Tasks;
+using ApiCommunication.Exceptions;
 using ColorGarden.Communication.Authentication.Login;
 using ColorGarden.Communication.Authentication.Standalone;
 using ColorGarden.Communication.RequestConveyor;
+using ColorGarden.Dto.PlayerData;
 using ColorGarden.Initialization.Service;
 using ColorGarden.Initialization.Service.LaunchDate;
 using ColorGarden.Load.View;
+using ColorGarden.Player;
+using Game.Scripts.Model;
 using Infra.Communication;
 using Infra.Controllers.Core;
 using Infra.Core;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Zenject;
 
 namespace ColorGarden
@@ -22,9 +28,12 @@ namespace ColorGarden
         private readonly CancellationTokenSource _stopSource = new CancellationTokenSource();
 
         private IService[] _services;
+        private IService _analytics;
         private ITermsPopup _termsPopup;
         private ControllerFactory _controllerFactory;
         private GameRootController _rootController;
+        private IUserDataService _userDataService;
+        private IGameModel _gameModel;
 
         [Inject]
         private void Construct(
@@ -37,18 +46,32 @@ namespace ColorGarden
             ExpiredSessionTokenRequestConveyorStep expiredSessionTokenStep,
             ILoginService loginService,
             ITermsPopup termsPopup,
-            ControllerFactory controllerFactory)
+            ControllerFactory controllerFactory,
+            IUserDataService userDataService,
+            IGameModel gameModel)
         {
             _services = new IService[]
             {
                 restoreUserSessionService, advertisingIdProviderService, launchDateService, proxyService,
-                analyticsInitializeService, appsFlyerService
+                appsFlyerService
             };
+            _analytics = analyticsInitializeService;
             // Login sends its requests through the conveyor that holds this step, so the step gets
             // its executor here rather than through its constructor.
             expiredSessionTokenStep.SetLoginExecutor(loginService);
             _termsPopup = termsPopup;
             _controllerFactory = controllerFactory;
+            _userDataService = userDataService;
+            _gameModel = gameModel;
+        }
+
+        /// <summary>
+        /// Analytics starts before any script's Start, so the events sent at startup carry this
+        /// session's numbers.
+        /// </summary>
+        private void Awake()
+        {
+            _analytics.Initialize(_stopSource.Token);
         }
 
         private async void Start()
@@ -57,9 +80,39 @@ namespace ColorGarden
             {
                 await service.Initialize(_stopSource.Token);
             }
+            if (await RestoreServerProgress())
+            {
+                return;
+            }
 
             _termsPopup.OnApproved += OnTermsApproved;
             _termsPopup.SetActive(true);
+        }
+
+        /// <summary>
+        /// Fetches the progress kept on the game server, logging in first when needed. On a first
+        /// launch (a new install) the server's copy of this device's account replaces the new one
+        /// and, as the debug reset does, the scene starts again on it; true then. Without an
+        /// answer from the server the game goes on with the local progress.
+        /// </summary>
+        private async Task<bool> RestoreServerProgress()
+        {
+            try
+            {
+                PlayerDataResponse saved = await _userDataService.GetUserData(_stopSource.Token);
+                if (saved?.userData != null && PlayerProgression.FirstLaunch)
+                {
+                    _gameModel.SetUserData(saved.userData);
+                    PlayerProgression.FirstLaunch = false;
+                    SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+                    return true;
+                }
+            }
+            catch (NoResponseException)
+            {
+            }
+
+            return false;
         }
 
         private void OnTermsApproved()

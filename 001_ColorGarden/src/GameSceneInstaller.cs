@@ -138,6 +138,7 @@ namespace ColorGarden
             Container.Bind<IAuthenticationApi>().To<AuthenticationApi>().AsSingle();
             Container.Bind<ILoginService>().To<LoginService>().AsSingle();
             Container.Bind<IPlayerDataApi>().To<PlayerDataApi>().AsSingle();
+            Container.Bind<IUserDataService>().To<UserDataService>().AsSingle();
             Container.Bind<IExecutionStrategies>().To<ExecutionStrategies>().AsSingle();
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {

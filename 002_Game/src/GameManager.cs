@@ -228,9 +228,8 @@ public class GameManager : HyperBehaviour<BELBERELConfig>, IGameManager {
 
     public void UpdateNextEnergyRVDate(DateTime nextEnergyRVDate, string mapId)
     {
-        // Resets the coins counter, not the energy counter, before the energy cooldown date is
-        // set.
-        UpdateCoinsRVCounter(0, mapId);
+        // Resets the energy counter before the energy cooldown date is set.
+        UpdateEnergyRVCounter(0, mapId);
 
         RewardVideoData rewardVideoData = _gameModel.UserProgression.RewardVideoDates.FirstOrDefault(rv => rv.MapId.Equals(mapId));
 

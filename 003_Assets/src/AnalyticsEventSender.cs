@@ -1,3 +1,7 @@
+using System;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +12,10 @@ public class AnalyticsEventSender : MonoSingleton<AnalyticsEventSender>
 {
     public              string eventsURL;
     public              string debugEventURL;
+    /// <summary>
+    /// Answers with the caller's IP address as plain text.
+    /// </summary>
+    public              string ipURL;
     public              string gameID;
     public              AWSSDK.Examples.SQSExample SQS;
     private             bool       _sessionPromoted;
@@ -15,6 +23,8 @@ public class AnalyticsEventSender : MonoSingleton<AnalyticsEventSender>
     [SerializeField] private int   _maxRetryAmount;
     private float _lastPause;
     private bool  _didPause;
+    private static readonly HttpClient _client = new HttpClient();
+    private Task _sending = Task.CompletedTask;
 
     public bool SendAdsEvents = true;
     public bool UseAmazonSQS  = true;
@@ -44,8 +54,47 @@ public class AnalyticsEventSender : MonoSingleton<AnalyticsEventSender>
         }
     }
 
+    /// <summary>
+    /// With an SQS message the event goes to the SQS queue; otherwise it is posted to the events
+    /// URL after the events before it, so the collector receives them in order.
+    /// </summary>
     public void SendEvent(byte[] data, string SQSMessage = null)
     {
+        if (SQSMessage != null)
+        {
+            SQS.SendMessageViaAnalytics(SQSMessage);
+            return;
+        }
+
+        _sending = Post(_sending, GameConfiguration.DebugMode ? debugEventURL : eventsURL, data);
+    }
+
+    /// <summary>
+    /// Each attempt waits at most _timeout seconds; a failed one is tried again up to
+    /// _maxRetryAmount times, then the event is dropped.
+    /// </summary>
+    private async Task Post(Task previous, string url, byte[] data)
+    {
+        await previous;
+        for (var attempt = 0; attempt <= _maxRetryAmount; attempt++)
+        {
+            try
+            {
+                using (var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(_timeout)))
+                using (var response = await _client.PostAsync(url, new ByteArrayContent(data), timeout.Token))
+                {
+                    if (response.IsSuccessStatusCode)
+                    {
+                        return;
+                    }
+                    Debug.LogWarning(string.Format("Analytics event refused: {0}", (int) response.StatusCode));
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogWarning(string.Format("Analytics event not sent: {0}", e.Message));
+            }
+        }
     }
 
     private void OnApplicationPause(bool pause)

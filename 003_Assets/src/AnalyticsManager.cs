@@ -85,6 +85,7 @@ public static class AnalyticsManager
             PlayerPrefs.GetInt("SessionNumber", 0) : PlayerPrefs.GetInt("SessionNumber", 0) + 1;
         // The number is written back at once so the next launch increments from this value.
         PlayerPrefs.SetInt("SessionNumber", _sessionNumber);
+        GetIPAsync();
     }
 
     // Events
@@ -116,18 +117,38 @@ public static class AnalyticsManager
 
     public static void SendPopupOpenedEvent(string triggeredBy, bool isPushed)
     {
+        // The trigger is kept for the closing event of the same popup.
+        _lastIAPPopupTrigger = triggeredBy;
+        SendEvent(new AnalyticsEventPopupOpened
+        {
+            popupNumber = ++_popupNumber,
+            IsPushed = isPushed,
+            TriggeredBy = triggeredBy
+        });
     }
 
     public static void SendPopupClosedEvent()
     {
+        SendEvent(new AnalyticsEventPopupClosed
+        {
+            popupNumber = _popupNumber,
+            TriggeredBy = _lastIAPPopupTrigger
+        });
     }
 
     public static void SendEnergyUpdateEvent(string energyType, string triggeredBy, int energyAmount)
     {
+        SendEvent(new AnalyticsEventEnergyUpdate
+        {
+            EnergyType = energyType,
+            TriggeredBy = triggeredBy,
+            EnergyAmount = energyAmount
+        });
     }
 
     public static void SendMapUnlockEvent(string mapId)
     {
+        SendEvent(new AnalyticsEventMapUnlock { MapId = mapId });
     }
 
     public static void SendAcceptGDPREvent()
@@ -136,19 +157,23 @@ public static class AnalyticsManager
 
     public static void SendTilePlayedEvent(TilePlayedAnalytics tilePlayedAnalytics)
     {
+        SendEvent(new AnalyticsEventTilePlayed(tilePlayedAnalytics));
     }
 
     public static void SendTileStartedEvent(TileStartedEventData tileStartedEventData)
     {
+        SendEvent(new AnalyticsEventTileStarted(tileStartedEventData));
     }
 
     public static void SendTutorialFinishedEvent()
     {
+        SendEvent(new AnalyticsEventTutorialFinished());
     }
 
     //PurchaseStore
     public static void SendPurchaseStorePopupEvent(AnalyticsPurchaseStorePopupAction popupAction, PurchaseStoreType purchaseStoreType, string triggeredBy)
     {
+        SendEvent(new AnalyticsEventPurchaseStorePopup(popupAction, purchaseStoreType, triggeredBy));
     }
 
     public static void SendNotificationReturnEvent(int days, string text)
@@ -159,20 +184,27 @@ public static class AnalyticsManager
     {
     }
 
+    /// <summary>
+    /// A shown ad is counted; its click and completion carry the number of the ad shown last.
+    /// </summary>
     public static void SendAdShownEvent()
     {
+        SendEvent(new AnalyticsEventAdShown { adNumber = ++_interstitialNumber, adType = "Interstitial" });
     }
 
     public static void SendAdClickedEvent()
     {
+        SendEvent(new AnalyticsEventAdClicked { adNumber = _interstitialNumber, adType = "Interstitial" });
     }
 
     public static void SendRVShownEvent()
     {
+        SendEvent(new AnalyticsEventRVShown { adNumber = ++_rvNumber, adType = "RewardedVideo" });
     }
 
     public static void SendRVCompletedEvent()
     {
+        SendEvent(new AnalyticsEventRVCompleted { adNumber = _rvNumber, adType = "RewardedVideo" });
     }
 
 	public static void SendLevelUpEvent(int level)
@@ -317,8 +349,21 @@ public static class AnalyticsManager
         }
     }
 
+    /// <summary>
+    /// Fetches this device's address from the sender's ipURL; a failed fetch gives an empty
+    /// string, so the events waiting for it still go out.
+    /// </summary>
     private static async void GetIPAsync()
     {
+        try
+        {
+            _ipSource.TrySetResult(await Download(AnalyticsEventSender.instance.ipURL));
+        }
+        catch (System.Exception e)
+        {
+            Debug.LogWarning(string.Format("IP not fetched: {0}", e.Message));
+            _ipSource.TrySetResult("");
+        }
     }
 
     /// <summary>

@@ -29,10 +29,10 @@ namespace ColorGarden.Tests
 
             Assert.Equal(new[] { "SetArg 5", "AddEventHandlers", "OnStart" }, child.Log);
             child.Finish("done");
-            Pump(result);
+            OperationResult<string> done = Pump(result);
 
-            Assert.True(result.Result.IsCompleted);
-            Assert.Equal("done", result.Result.Result);
+            Assert.True(done.IsCompleted);
+            Assert.Equal("done", done.Result);
             Assert.Equal("OnStop", child.Log[3]);
             Assert.False(_root.StopToken.IsCancellationRequested);
         }
@@ -44,14 +44,11 @@ namespace ColorGarden.Tests
             Probe child = _probes[1];
 
             _root.Stop();
-            Pump(result);
 
             Assert.True(child.StopToken.IsCancellationRequested);
             Assert.Contains("OnStop", child.Log);
-            Assert.False(result.Result.IsCompleted);
-            Task<OperationResult<string>> late = _root.StartChild(null);
-            Pump(late);
-            Assert.False(late.Result.IsCompleted);
+            Assert.False(Pump(result).IsCompleted);
+            Assert.False(Pump(_root.StartChild(null)).IsCompleted);
             Assert.Equal(2, _probes.Count);
         }
 
@@ -73,12 +70,14 @@ namespace ColorGarden.Tests
             Assert.Equal(new[] { "SetArg ", "AddEventHandlers", "OnStart", "up" }, _root.Log);
         }
 
-        private static void Pump(Task task)
+        private static OperationResult<string> Pump(Task<OperationResult<string>> task)
         {
             for (int i = 0; i < 10 && !task.IsCompleted; i++)
             {
                 EngineLoop.Step();
             }
+            Assert.True(task.IsCompleted, "the awaiting parent got no result");
+            return task.Result;
         }
 
         public class Probe : ControllerWithResultBase<string>

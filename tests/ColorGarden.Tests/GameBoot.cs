@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using ColorGarden.Host;
 using UnityEngine;
@@ -18,12 +20,14 @@ namespace ColorGarden.Tests
         public const int ServerPort = 5187;
 
         /// <summary>
-        /// A new save folder, so the next start is a first launch.
+        /// A new save folder, so the next start is a first launch, on a device of its own, so the
+        /// game server holds no account for it.
         /// </summary>
         public static string NewSave()
         {
             string path = Path.Combine(Path.GetTempPath(), "cg-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(path);
+            SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");
             return path;
         }
 
@@ -31,12 +35,13 @@ namespace ColorGarden.Tests
         /// Loads the scenes from Init on the given save, approves the terms and waits for the game
         /// scene's lobby or tutorial tile.
         /// </summary>
-        public static void Start(string save, SystemLanguage language = SystemLanguage.English, int port = ServerPort)
+        public static void Start(string save, SystemLanguage language = SystemLanguage.English, int port = ServerPort,
+            RuntimePlatform platform = RuntimePlatform.Android)
         {
             EngineLoop.Reset();
             ResetStatics();
             Application.persistentDataPath = save;
-            Application.platform = RuntimePlatform.Android;
+            Application.platform = platform;
             Application.systemLanguage = language;
             Scenes.Register(port);
             SceneManager.LoadScene(0);
@@ -46,20 +51,27 @@ namespace ColorGarden.Tests
         }
 
         /// <summary>
+        /// The game's settable static fields as a new process has them, read when the tests load
+        /// (invoking a type initializer again does not run it, so its values are kept here).
+        /// </summary>
+        private static Dictionary<FieldInfo, object> _firstStatics;
+
+        [ModuleInitializer]
+        internal static void ReadFirstStatics()
+        {
+            _firstStatics = typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+        }
+
+        /// <summary>
         /// Puts the game's static state back as a new process has it, so a second start is a relaunch.
         /// </summary>
         private static void ResetStatics()
         {
-            foreach (Type type in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            foreach (KeyValuePair<FieldInfo, object> field in _firstStatics)
             {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                {
-                    if (!field.IsLiteral && !field.IsInitOnly)
-                    {
-                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                    }
-                }
-                type.TypeInitializer?.Invoke(null, null);
+                field.Key.SetValue(null, field.Value);
             }
         }
 

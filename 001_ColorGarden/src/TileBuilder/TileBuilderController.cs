@@ -205,7 +205,7 @@ namespace ColorGarden.TileBuilder
             _state.CompletedHight++;
             if (_tileData.HarvestingRewards != null && _tileData.HarvestingRewards.Length > 0)
             {
-                _state.StarsHarvestingAmount = _tileData.HarvestingRewards[Mathf.Min(_state.EarnedStars, _tileData.HarvestingRewards.Length) - 1];
+                _state.StarsHarvestingAmount = _tileData.HarvestingRewards[Mathf.Min(_state.EarnedStars, _tileData.HarvestingRewards.Length - 1)];
             }
             _userModel.AddStars(1);
             GameModel.SaveTile(_state);
@@ -235,9 +235,9 @@ namespace ColorGarden.TileBuilder
         /// </summary>
         private void ShowShareButton()
         {
+            _shareButton.SetActiveAnimated(true);
             _shareButton.ShareReward = _state.DidShare ? 0 : _gameResourcesConfig.SharePrizeAmount;
             _shareButton.IsInteractable = true;
-            _shareButton.SetActiveAnimated(true);
         }
 
         private void ShareButtonOnClicked()

@@ -8,6 +8,7 @@ using ColorGarden.Lobby.Views;
 using ColorGarden.Lobby.Views.Popups;
 using Game.BELBEREL_Engine.Scripts.Common;
 using Game.Scripts.Data;
+using Game.Scripts.Game.CustomViews;
 using Game.Scripts.Model;
 using Game.Scripts.UI.GameTopPanel;
 using Infra.AudioManager;
@@ -38,6 +39,8 @@ namespace ColorGarden.Lobby.Controllers
         private readonly ITileImageProvider _tileImageProvider;
         private readonly GameResourcesConfig _gameResourcesConfig;
         private readonly IViewAudioManager _viewAudioManager;
+        private readonly IResetPositionButtonView _resetPositionButton;
+        private readonly IPanner _panner;
         /// <summary>
         /// Every view that asks for the VIP popup: top panel, gallery, bottom panel and both stores.
         /// </summary>
@@ -63,6 +66,8 @@ namespace ColorGarden.Lobby.Controllers
             ITileImageProvider tileImageProvider,
             GameResourcesConfig gameResourcesConfig,
             IViewAudioManager viewAudioManager,
+            IResetPositionButtonView resetPositionButton,
+            IPanner panner,
             [Inject(Id = "PurchaseStore")] IPurchaseStoreUI purchaseStore,
             [Inject(Id = "PurchaseVIPStore")] IPurchaseStoreUI purchaseVipStore,
             ControllerFactory controllerFactory) : base(controllerFactory)
@@ -82,6 +87,8 @@ namespace ColorGarden.Lobby.Controllers
             _tileImageProvider = tileImageProvider;
             _gameResourcesConfig = gameResourcesConfig;
             _viewAudioManager = viewAudioManager;
+            _resetPositionButton = resetPositionButton;
+            _panner = panner;
             // The views declare VipPopupShown on their classes, not on the interfaces they are
             // bound by.
             _vipPopupEvents = new[]
@@ -111,6 +118,9 @@ namespace ColorGarden.Lobby.Controllers
             {
                 GameModel.UserProgression.IsSubscribeProcessing = false;
                 GameModel.SaveUserData();
+                // The coins rate is worked out again for the new VIP state: unsubscribing resets the
+                // boost while the old state is still read.
+                _topPanelView.SetStars(GameModel.UserProgression.StarsCollected);
             }
 
             this.CreateAndAddController<BottomPanelController, object>();
@@ -135,6 +145,7 @@ namespace ColorGarden.Lobby.Controllers
             _topPanelView.OpenTilePopup += TopPanelViewOnOpenTilePopup;
             _topPanelView.OpenMapUnlockAnimationPopup += TopPanelViewOnOpenMapUnlockAnimationPopup;
             _worldNavigationBar.NavigationButtonClicked += WorldNavigationBarOnNavigationButtonClicked;
+            _resetPositionButton.Clicked += _panner.ResetPosition;
             _galleryView.Closed += GalleryViewOnClosed;
             _gameLogic.LoadTileRequest += GameLogicOnLoadTileRequest;
             _gameManager.VipPurchaseCompleted += GameManagerOnVipPurchaseCompleted;
@@ -155,6 +166,7 @@ namespace ColorGarden.Lobby.Controllers
             _topPanelView.OpenTilePopup -= TopPanelViewOnOpenTilePopup;
             _topPanelView.OpenMapUnlockAnimationPopup -= TopPanelViewOnOpenMapUnlockAnimationPopup;
             _worldNavigationBar.NavigationButtonClicked -= WorldNavigationBarOnNavigationButtonClicked;
+            _resetPositionButton.Clicked -= _panner.ResetPosition;
             _galleryView.Closed -= GalleryViewOnClosed;
             _gameLogic.LoadTileRequest -= GameLogicOnLoadTileRequest;
             _gameManager.VipPurchaseCompleted -= GameManagerOnVipPurchaseCompleted;

@@ -62,13 +62,13 @@ namespace Game.Scripts.Game
         }
 
         /// <summary>
-        /// Called only below the energy cap. With no refill running (DateTime.MinValue, as at the
-        /// cap) a new period starts from now; at the end of a period its energy is rewarded and
-        /// the next date is read back from the stored one the reward wrote.
+        /// Called only below the energy cap. With no refill stored (DateTime.MinValue, as the cap
+        /// leaves it) a new period starts from now; at the end of a period its energy is rewarded
+        /// and the next date is read back from the stored one the reward wrote.
         /// </summary>
         public void UpdateEnergy(float deltaTime)
         {
-            if (_energyUpdateDate == DateTime.MinValue)
+            if (GameManager.instance.GetBlockEnergy().UpdateDate == DateTime.MinValue)
             {
                 SetEnergyUpdateDate(DateTime.Now.AddHours(_gameResourcesConfig.EnergyTimerPeriod));
                 GameManager.instance.UpdateBlockEnergyTimer(_energyUpdateDate);

@@ -57,7 +57,8 @@ namespace Game.Scripts.Game
         /// <summary>
         /// Harvest periods passed since the harvest became due, at most MaxOfflineHoursGainCap
         /// hours of them, pay OfflinePaidCoinsMultiplier of the usual amount. The harvest stays
-        /// ready to collect, counted from now.
+        /// ready to collect, counted from now. The period is taken in whole seconds: the float
+        /// config holds it only nearly (1/60f is a little over a minute).
         /// </summary>
         private void AddOfflineCoins()
         {
@@ -68,7 +69,7 @@ namespace Game.Scripts.Game
             }
 
             var offlineHours = Math.Min((DateTime.Now - dueDate).TotalHours, _gameResourcesConfig.MaxOfflineHoursGainCap);
-            var periods = Math.Floor(offlineHours / _gameResourcesConfig.HarvestingCoinsUpdateUIPeriod);
+            var periods = Math.Floor(offlineHours * 3600 / Math.Round(_gameResourcesConfig.HarvestingCoinsUpdateUIPeriod * 3600d));
             if (periods < 1)
             {
                 return;

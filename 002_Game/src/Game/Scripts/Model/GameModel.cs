@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Game.BELBEREL_Engine.Scripts.Data;
 using Assets.Scripts;
 using ColorGarden;
+using ColorGarden.Player;
 using Core.HyperEngine.Scripts.Engine;
 using Game.BELBEREL_Engine.Scripts.Data;
 using Game.Scripts.Game.RecommendLevel;
@@ -21,7 +23,13 @@ namespace Game.Scripts.Model
     {
         private readonly Dictionary<string, MapData> _maps = new Dictionary<string, MapData>();
         private readonly RecommendedStarsManager _recommendedStarsManager = new RecommendedStarsManager();
+        private readonly IUserDataService _userDataService;
         private int _currentMapIndex;
+
+        public GameModel(IUserDataService userDataService)
+        {
+            _userDataService = userDataService;
+        }
 
         public GameData GameData { get; private set; }
         public PlayerProgressData UserProgression => PlayerProgression.GetPlayerProgress();
@@ -215,9 +223,13 @@ namespace Game.Scripts.Model
             SaveUserData();
         }
 
+        /// <summary>
+        /// Keeps the progress locally and sends it to the game server without waiting.
+        /// </summary>
         public void SaveUserData()
         {
             PlayerProgression.SavePlayerProgress();
+            _userDataService.SaveUserData(UserProgression, CancellationToken.None);
         }
     }
 }
