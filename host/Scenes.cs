@@ -133,7 +133,7 @@ namespace ColorGarden.Host
             Get<Transform>(gallery, "_gridContainer").SetParent(galleryPanel.transform);
             Get<Button>(gallery, "_closeButton").transform.SetParent(galleryPanel.transform);
             galleryPanel.SetActive(false);
-            var debugPanel = Add<DebugPanel>(canvas);
+            var debugPanel = Add<DebugPanel>(canvas, false);
             foreach (string control in new[] { "_adsButton", "_resetButton", "_coinsButton", "_energyButton", "_vipButton", "_expButton", "_adsBtnText", "_proxyAddress" })
             {
                 // The panel's controls sit in its foldout, which the debug button opens.

@@ -85,6 +85,7 @@ namespace ColorGarden.Tests
         [Fact]
         public void CheatValuesAreWrittenOnSubmitOnlyAndDebugButtonsAct()
         {
+            Debug.isDebugBuild = true;
             StartLobby();
             GameResourcesConfig config = TopPanelView.instance.GameResourcesConfig;
             double coins = GameManager.instance.GetPaidCoinsAmount();
@@ -109,11 +110,13 @@ namespace ColorGarden.Tests
             TopPanelView.instance.OnEnergyRewarded(0);
             TimeSpan period = GameManager.instance.GetBlockEnergy().UpdateDate - DateTime.Now;
             Assert.InRange(period.TotalMinutes, 29, 30);
+            Debug.isDebugBuild = false;
         }
 
         [Fact]
         public void ProxyAddressIsRestoredAtTheNextLaunchUntilCleared()
         {
+            Debug.isDebugBuild = true;
             string save = StartLobby();
             GameBoot.Tap("_debugButton");
             Type("_proxyAddress", "127.0.0.1");
@@ -125,6 +128,7 @@ namespace ColorGarden.Tests
             GameBoot.Start(save);
             GameBoot.Tap("_debugButton");
             Assert.Equal("", Input("_proxyAddress").text);
+            Debug.isDebugBuild = false;
         }
 
         [Fact]

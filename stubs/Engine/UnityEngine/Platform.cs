@@ -254,7 +254,10 @@ namespace UnityEngine
     /// </summary>
     public static class Debug
     {
-        public static bool isDebugBuild { get; set; } = true;
+        /// <summary>
+        /// False: the game runs as a release build; a test may set it.
+        /// </summary>
+        public static bool isDebugBuild { get; set; }
 
         public static void Log(object message)
         {

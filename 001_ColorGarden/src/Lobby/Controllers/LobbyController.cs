@@ -124,7 +124,11 @@ namespace ColorGarden.Lobby.Controllers
             }
 
             this.CreateAndAddController<BottomPanelController, object>();
-            this.CreateAndAddController<DebugPanelController, object>();
+            // The debug panel grants coins, energy and VIP for free, so only a debug build has it.
+            if (GameConfiguration.DebugMode)
+            {
+                this.CreateAndAddController<DebugPanelController, object>();
+            }
 
             // The world is loaded last: on every entry the map is laid out again, so tile images,
             // stars and VIP locks show the new state, and a tile asked for while it loads (the
