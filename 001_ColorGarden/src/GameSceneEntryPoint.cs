@@ -20,11 +20,13 @@ using Zenject;
 namespace ColorGarden
 {
     /// <summary>
-    /// Starts the game scene: initializes the startup services in order, shows the terms popup and,
-    /// once the player approves, starts the root flow that shows the lobby.
+    /// Starts the game scene: initializes the startup services in order, shows the terms popup until
+    /// the player approves them and then starts the root flow that shows the lobby.
     /// </summary>
     public class GameSceneEntryPoint : MonoBehaviour
     {
+        private const string TermsApprovedKey = "TermsApproved";
+
         private readonly CancellationTokenSource _stopSource = new CancellationTokenSource();
 
         private IService[] _services;
@@ -84,6 +86,11 @@ namespace ColorGarden
             {
                 return;
             }
+            if (PlayerPrefs.GetInt(TermsApprovedKey, 0) == 1)
+            {
+                StartRootFlow();
+                return;
+            }
 
             _termsPopup.OnApproved += OnTermsApproved;
             _termsPopup.SetActive(true);
@@ -116,6 +123,13 @@ namespace ColorGarden
         }
 
         private void OnTermsApproved()
+        {
+            PlayerPrefs.SetInt(TermsApprovedKey, 1);
+            AnalyticsManager.SendAcceptGDPREvent();
+            StartRootFlow();
+        }
+
+        private void StartRootFlow()
         {
             _rootController = _controllerFactory.Create<GameRootController>();
             _rootController.Start();

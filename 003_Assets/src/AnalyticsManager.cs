@@ -153,6 +153,7 @@ public static class AnalyticsManager
 
     public static void SendAcceptGDPREvent()
     {
+        SendEvent(new AnalyticsEventAcceptGDPR());
     }
 
     public static void SendTilePlayedEvent(TilePlayedAnalytics tilePlayedAnalytics)
@@ -182,6 +183,7 @@ public static class AnalyticsManager
 
     public static void SendAttributionDataEvent(string data)
     {
+        SendEvent(new AnalyticsEventPlayerAttribution { RawData = data });
     }
 
     /// <summary>

@@ -68,6 +68,7 @@ namespace ColorGarden.Tests
             Transform hand = Tutorial.instance.transform.Find("_tipHand");
             GameObject blocker = MainUI.instance.TutorialBlocker.gameObject;
             var selector = (IBlockSelectorTutorial) UnityEngine.Object.FindObjectOfType<BlockSelectorView>();
+            bool left = false;
             while (Model.CurrentLevelState.CompletedHight < 1)
             {
                 // The hand points at the next block type's button and a tap on the blocked screen
@@ -82,6 +83,16 @@ namespace ColorGarden.Tests
                     GameBoot.Until(() => hand.gameObject.activeSelf && hand.position == block.transform.position);
                     block.OnPointerClick(null);
                     EngineLoop.Run(0.2f);
+                    if (!left)
+                    {
+                        // Leaving the tile midway: on the reopened tile the tutorial guides again.
+                        left = true;
+                        Press("TileBackButtonView", "_button");
+                        Assert.False(hand.gameObject.activeSelf);
+                        Click("WorldTile[3,2]");
+                        GameBoot.Until(() => GameBoot.Find("_blockButtonContainer") != null);
+                        break;
+                    }
                 }
             }
 
@@ -122,7 +133,7 @@ namespace ColorGarden.Tests
             List<JToken> session = Events().Where(e => (int) e["properties"]["SessionNumber"] == 2).ToList();
             Assert.Equal(Enumerable.Range(0, session.Count), session.Select(e => (int) e["properties"]["EventNumber"]));
             Assert.All(session, e => Assert.Equal("colorgarden", (string) e["properties"]["GameID"]));
-            Assert.Equal(new[] { "Energy_Update", "Tile_Started", "Tile_Played", "Store_Open", "Store_Closed" }, session
+            Assert.Equal(new[] { "Player_Attribution", "Energy_Update", "Tile_Started", "Tile_Played", "Store_Open", "Store_Closed" }, session
                 .Where(e => (string) e["event"] != "Energy_Update" || (string) e["properties"]["TriggeredBy"] == "TileAccess")
                 .Select(e => (string) e["event"]));
 

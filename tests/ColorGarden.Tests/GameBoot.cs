@@ -32,10 +32,27 @@ namespace ColorGarden.Tests
         }
 
         /// <summary>
-        /// Loads the scenes from Init on the given save, approves the terms and waits for the game
-        /// scene's lobby or tutorial tile.
+        /// Loads the scenes from Init on the given save, approves the terms when they are asked and
+        /// waits for the game scene's lobby or tutorial tile; true when the terms were asked.
         /// </summary>
-        public static void Start(string save, SystemLanguage language = SystemLanguage.English, int port = ServerPort,
+        public static bool Start(string save, SystemLanguage language = SystemLanguage.English, int port = ServerPort,
+            RuntimePlatform platform = RuntimePlatform.Android)
+        {
+            Launch(save, language, port, platform);
+            Until(() => Find("_agreeButton") != null || Find("_worldTitle") != null && Text("_worldTitle") != "");
+            bool asked = Find("_agreeButton") != null;
+            if (asked)
+            {
+                Tap("_agreeButton");
+            }
+            Until(() => Find("_worldTitle") != null || Find("_blockButtonContainer") != null);
+            return asked;
+        }
+
+        /// <summary>
+        /// Loads the scenes from Init on the given save, as a new process does.
+        /// </summary>
+        public static void Launch(string save, SystemLanguage language = SystemLanguage.English, int port = ServerPort,
             RuntimePlatform platform = RuntimePlatform.Android)
         {
             EngineLoop.Reset();
@@ -45,9 +62,6 @@ namespace ColorGarden.Tests
             Application.systemLanguage = language;
             Scenes.Register(port);
             SceneManager.LoadScene(0);
-            Until(() => Find("_agreeButton") != null);
-            Tap("_agreeButton");
-            Until(() => Find("_worldTitle") != null || Find("_blockButtonContainer") != null);
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using Game.Scripts.UI;
 using Game.Scripts.UI.GameTopPanel;
 using ToolShed.Android.OS;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -52,6 +51,7 @@ namespace ColorGarden.Tests
 
             AudioListener.volume = 1f;
             GameBoot.Start(save);
+            Assert.Equal(0f, AudioListener.volume);
             GameBoot.Tap("_settingsButton");
             Assert.Equal(0f, AudioListener.volume);
             Assert.Equal("SoundOff", GameBoot.Find("_soundButtonImage").GetComponent<Image>().sprite.name);
@@ -71,8 +71,7 @@ namespace ColorGarden.Tests
         [InlineData(SystemLanguage.English, "Agree", "_privacyPolicy", "_privacyPolicyCN")]
         public void TermsAreShownInTheSystemLanguage(SystemLanguage language, string agree, string link, string otherLink)
         {
-            GameBoot.Start(GameBoot.NewSave(), language);
-            SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+            GameBoot.Launch(GameBoot.NewSave(), language);
             GameBoot.Until(() => GameBoot.Find("_agreeButton") != null);
 
             Assert.Equal(agree, GameBoot.Find("_agreeButton").transform.Find("Text").GetComponent<TMPro.TMP_Text>().text);

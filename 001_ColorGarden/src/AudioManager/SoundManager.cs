@@ -16,6 +16,15 @@ namespace AudioManager
 
         private readonly Dictionary<string, List<AudioSource>> _groups = new Dictionary<string, List<AudioSource>>();
 
+        /// <summary>
+        /// The saved sound setting (on by default) takes effect at launch, before the settings popup
+        /// first opens.
+        /// </summary>
+        private void Awake()
+        {
+            AudioListener.volume = PlayerPrefs.GetInt("SoundSettings", 1);
+        }
+
         public void PlaySound(string clipName, string group = "", PlayType playType = PlayType.OneShot, bool loop = false)
         {
             var clip = _clips.Find(c => c.name == clipName);

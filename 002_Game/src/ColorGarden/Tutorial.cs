@@ -53,6 +53,7 @@ namespace ColorGarden
                 _guidedButton = buttons.FirstOrDefault(button => !button.IsCompleted);
                 if (_guidedButton == null)
                 {
+                    _tipHand.SetTipActive(false);
                     yield return null;
                     continue;
                 }
@@ -63,16 +64,18 @@ namespace ColorGarden
                     .GetTileBlocksOrdered(state.CompletedHight)[buttons.IndexOf(_guidedButton)].Key;
                 ScreenBlocker.SetActive(true);
                 _tipHand.SetTipOn(_guidedButton.RectTransform.position, 0, Vector3.zero);
-                yield return new WaitUntil(() => _guidedButton.IsSelected);
+                // Each wait also ends when leaving the tile destroys its views, so the loop guides
+                // again on the reopened tile.
+                yield return new WaitUntil(() => _guidedButton.IsSelected || (Object)_guidedButton == null);
                 ScreenBlocker.SetActive(false);
 
-                while (!_guidedButton.IsCompleted)
+                while (!_guidedButton.IsCompleted && (Object)_guidedButton != null)
                 {
                     var block = BlockManager.instance.GetHighlightedTiles().FirstOrDefault(tile => !tile.IsColored);
                     if (block != null)
                     {
                         _tipHand.SetTipOn(block.transform.position, 0, Vector3.zero);
-                        yield return new WaitUntil(() => block.IsColored);
+                        yield return new WaitUntil(() => block.IsColored || block == null);
                     }
                     else
                     {

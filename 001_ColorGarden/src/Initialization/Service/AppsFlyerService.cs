@@ -69,6 +69,7 @@ namespace ColorGarden.Initialization.Service
 
         private void AppsflyerTrackerCallbacksOnReceiveConversionData(string rawConversionData)
         {
+            AnalyticsManager.SendAttributionDataEvent(rawConversionData);
             _conversionDataSource.TrySetResult(JsonUtil.Deserialize<AppsflyerConversionData>(rawConversionData));
         }
 
