@@ -35,7 +35,10 @@ namespace ColorGarden.Host
         {
             SceneManager.RegisterScene("Init", () => new GameObject("Init").AddComponent<InitSceneEntryPoint>());
             SceneManager.RegisterScene("Loader", BuildLoader);
-            SceneManager.RegisterScene("MenuScreen", () => BuildGame(port));
+            // The game scene references one asset of each config, so their edits last for the whole run.
+            var resources = ScriptableObject.CreateInstance<GameResourcesConfig>();
+            var vip = ScriptableObject.CreateInstance<VipSubscriptionConfig>();
+            SceneManager.RegisterScene("MenuScreen", () => BuildGame(port, resources, vip));
         }
 
         private static void BuildLoader()
@@ -46,10 +49,8 @@ namespace ColorGarden.Host
             new GameObject("Startup").AddComponent<StartupManager>();
         }
 
-        private static void BuildGame(int port)
+        private static void BuildGame(int port, GameResourcesConfig resources, VipSubscriptionConfig vip)
         {
-            var resources = ScriptableObject.CreateInstance<GameResourcesConfig>();
-            var vip = ScriptableObject.CreateInstance<VipSubscriptionConfig>();
             TextAsset gameData = Resources.Load<TextAsset>("GameData");
 
             var blocks = ScriptableObject.CreateInstance<BlocksLib>();
@@ -83,7 +84,10 @@ namespace ColorGarden.Host
             Set(blockManager, "_newFormatBlocks", blocks);
             Set(Prefab(blockManager, "_blockPrefab", prefabs), "_movementCurve",
                 new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
-            Add<TileImageProvider>(canvas);
+            // Tile images draw the uncoloured blocks with the grey "on" material, the coloured ones with "off".
+            var tileImages = Add<TileImageProvider>(canvas);
+            Set(tileImages, "GrayScaleMaterialOn", new Material(Shader.Find("GrayScale")) { name = "GrayScaleOn" });
+            Set(tileImages, "GrayScaleMaterialOff", new Material(Shader.Find("GrayScale")) { name = "GrayScaleOff" });
             var gameLogic = Add<GameLogic>(canvas);
             gameLogic._gameData = gameData;
             gameLogic.WorldsAccess = new[]
@@ -145,7 +149,9 @@ namespace ColorGarden.Host
             Set(starComponent, "_starView", new[] { Add<StarView>(starComponent.gameObject),
                 Add<StarView>(starComponent.gameObject), Add<StarView>(starComponent.gameObject) });
             Add<TileBackButtonView>(canvas, false);
-            Prefab(Add<BlockSelectorView>(canvas), "_blockButtonPrefab", prefabs);
+            // The block button's price label sits in the price container, which free layers hide.
+            var blockButton = Prefab(Add<BlockSelectorView>(canvas), "_blockButtonPrefab", prefabs);
+            Get<Component>(blockButton, "_priceLabel").transform.SetParent(Get<GameObject>(blockButton, "_priceContainer").transform);
             Add<PhotoshootHelper>(canvas);
             Add<MapUnlockEffect>(canvas);
             RateLayout(Add<RateGameView>(canvas));

@@ -36,6 +36,7 @@ namespace ColorGarden
         private GameRootController _rootController;
         private IUserDataService _userDataService;
         private IGameModel _gameModel;
+        private GameSession _gameSession;
 
         [Inject]
         private void Construct(
@@ -50,7 +51,8 @@ namespace ColorGarden
             ITermsPopup termsPopup,
             ControllerFactory controllerFactory,
             IUserDataService userDataService,
-            IGameModel gameModel)
+            IGameModel gameModel,
+            GameSession gameSession)
         {
             _services = new IService[]
             {
@@ -65,6 +67,7 @@ namespace ColorGarden
             _controllerFactory = controllerFactory;
             _userDataService = userDataService;
             _gameModel = gameModel;
+            _gameSession = gameSession;
         }
 
         /// <summary>
@@ -98,16 +101,18 @@ namespace ColorGarden
 
         /// <summary>
         /// Fetches the progress kept on the game server, logging in first when needed. On a first
-        /// launch (a new install) the server's copy of this device's account replaces the new one
-        /// and, as the debug reset does, the scene starts again on it; true then. Without an
-        /// answer from the server the game goes on with the local progress.
+        /// launch of a new install (no saved session yet) the server's copy of this device's
+        /// account replaces the new one and the scene starts again on it; true then. A first launch
+        /// that kept its session, after the debug reset, starts over. Without an answer from the
+        /// server the game goes on with the local progress.
         /// </summary>
         private async Task<bool> RestoreServerProgress()
         {
+            bool newInstall = _gameSession.UserSession == null;
             try
             {
                 PlayerDataResponse saved = await _userDataService.GetUserData(_stopSource.Token);
-                if (saved?.userData != null && PlayerProgression.FirstLaunch)
+                if (saved?.userData != null && PlayerProgression.FirstLaunch && newInstall)
                 {
                     _gameModel.SetUserData(saved.userData);
                     PlayerProgression.FirstLaunch = false;

@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using AudioManager;
 using Game.Scripts.Data;
 using Game.Scripts.UI;
@@ -16,11 +19,14 @@ namespace ColorGarden.Tests
     /// </summary>
     public class SettingsCheatLocalizationTests
     {
-        private static string StartLobby()
+        private const int Port = 5189;
+        private static readonly Task Server = GameServer.Program.Main(new[] { Port.ToString() });
+
+        private static string StartLobby(int port = GameBoot.ServerPort)
         {
             string save = GameBoot.NewSave();
-            GameBoot.Start(save);
-            GameBoot.Start(save);
+            GameBoot.Start(save, port: port);
+            GameBoot.Start(save, port: port);
             return save;
         }
 
@@ -85,7 +91,8 @@ namespace ColorGarden.Tests
         public void CheatValuesAreWrittenOnSubmitOnlyAndDebugButtonsAct()
         {
             Debug.isDebugBuild = true;
-            StartLobby();
+            Assert.False(Server.IsFaulted);
+            StartLobby(Port);
             GameResourcesConfig config = TopPanelView.instance.GameResourcesConfig;
             double coins = GameManager.instance.GetPaidCoinsAmount();
             GameBoot.Tap("_debugButton");
@@ -109,6 +116,19 @@ namespace ColorGarden.Tests
             TopPanelView.instance.OnEnergyRewarded(0);
             TimeSpan period = GameManager.instance.GetBlockEnergy().UpdateDate - DateTime.Now;
             Assert.InRange(period.TotalMinutes, 29, 30);
+
+            // Reset starts a new game as a first launch does, keeping the cheat values; it does not
+            // take the progress that the server keeps, which it asks for meanwhile.
+            var errors = new StringWriter();
+            Console.SetError(errors);
+            GameBoot.Tap("_resetButton");
+            GameBoot.Until(() => GameBoot.Find("_blockButtonContainer") != null);
+            Thread.Sleep(500);
+            GameBoot.Until(() => GameBoot.Find("_blockButtonContainer") != null);
+            Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+            Assert.Equal("", errors.ToString());
+            Assert.Equal(900, GameManager.instance.GetPaidCoinsAmount());
+            Assert.Equal(config.StartEnergy, GameManager.instance.GetBlockEnergy().Amount);
             Debug.isDebugBuild = false;
         }
 

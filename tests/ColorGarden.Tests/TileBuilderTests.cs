@@ -29,6 +29,7 @@ namespace ColorGarden.Tests
             Click(GameBoot.Find("WorldTile[0,0]"));
             GameBoot.Tap("_submitButton");
             GameBoot.Until(() => GameBoot.Find("Block:[1,0,0]") != null);
+            Assert.Null(GameBoot.Find("_priceLabel"));
 
             Click(SelectorButton(0));
             Click(GameBoot.Find("Block:[1,0,0]"));
@@ -81,6 +82,10 @@ namespace ColorGarden.Tests
             Assert.NotNull(GameBoot.Find("OutOfCoinsPopup"));
         }
 
+        /// <summary>
+        /// Subscribing from that popup inside the tile, where no lobby listens, is finished by the
+        /// next lobby.
+        /// </summary>
         [Fact]
         public void PremiumBlockWithoutVipOpensTheVipPopupAndIsNotSelected()
         {
@@ -90,6 +95,13 @@ namespace ColorGarden.Tests
             Assert.NotNull(GameBoot.Find("VipPopup"));
             Assert.False(SelectorButton(1).GetComponent<BlockButton>().IsSelected);
             Assert.Null(GameBoot.Find("Block:[1,2,1]"));
+
+            UnitySendMessage.Send("VipPopup", "success", "monthly");
+            EngineLoop.Run(0.2f);
+            Assert.True(Model.UserProgression.IsSubscribed);
+            GameBoot.Find("TileBackButtonView").GetComponentInChildren<Button>().onClick.Invoke();
+            GameBoot.Until(() => GameBoot.Find("_worldTitle") != null);
+            Assert.False(Model.UserProgression.IsSubscribeProcessing);
         }
 
         /// <summary>

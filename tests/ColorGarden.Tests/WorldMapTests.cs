@@ -6,6 +6,7 @@ using Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts.Types;
 using Assets.Game.Scripts.Data;
 using Assets.Scripts;
 using ColorGarden.JsonBuilder;
+using Game.BELBEREL_Engine.Scripts.Common;
 using Game.BELBEREL_Engine.Scripts.EtoE2Migration;
 using JellyTools.Utils;
 using Newtonsoft.Json.Linq;
@@ -46,6 +47,7 @@ namespace ColorGarden.Tests
             Assert.Equal(new Vector3(-307f, 178f, 0f), GameBoot.Find("WorldTile[1,0]").transform.localPosition);
             Assert.True(GameBoot.Find("WorldTile[0,2]").transform.Find("_vipLock").gameObject.activeSelf);
             Assert.False(GameBoot.Find("WorldTile[0,1]").transform.Find("_vipLock").gameObject.activeSelf);
+            Model.GetTileStateInCurrentMap(new Vector2Int(1, 0)).AddBlock(new Vector3Int(0, 0, 0));
 
             GameBoot.Tap("_leftNavButton");
             Assert.Equal("Garden", GameBoot.Text("_worldTitle"));
@@ -60,6 +62,10 @@ namespace ColorGarden.Tests
             GameBoot.Tap("_leftNavButton");
             Assert.Equal("Garden", GameBoot.Text("_worldTitle"));
             Assert.Equal("1_OutDoor", Model.UserProgression.LastMapPlayed);
+            // Laid out again, the tile's image draws its coloured block with the "off" material, the rest in grey.
+            var image = (RenderTexture) GameBoot.Find("WorldTile[1,0]").GetComponent<TileView>().tileTexture.texture;
+            Assert.Equal(new[] { "GrayScaleOff", "GrayScaleOn" }, image.Draws.Select(d => d.Material.name).Distinct().OrderBy(n => n));
+            Assert.Single(image.Draws, d => d.Material.name == "GrayScaleOff");
 
             // Drag within the 1400 limit, pinch to the 2x scale cap, and the reset button.
             Transform map = GameBoot.Find("_tileContainer").transform;

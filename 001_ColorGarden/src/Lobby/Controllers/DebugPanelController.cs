@@ -95,12 +95,14 @@ namespace ColorGarden.Lobby.Controllers
         }
 
         /// <summary>
-        /// Starts over with new progress: the empty data is saved and the scene loaded again.
+        /// Starts over as a first launch: no progress is saved and the scene is loaded again. The top
+        /// panel stops first, so the old scene's last frame does not stamp its dates into the new
+        /// progress.
         /// </summary>
         private void DebugPanelOnResetButtonClicked()
         {
-            _gameModel.SetUserData(new PlayerProgressData());
-            _gameModel.SaveUserData();
+            _topPanelView.SetActive(false);
+            _gameModel.SetUserData(null);
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
         }
 

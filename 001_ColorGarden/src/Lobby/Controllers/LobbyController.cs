@@ -114,7 +114,9 @@ namespace ColorGarden.Lobby.Controllers
             TileManager.instance.Show(true);
             GameUIManager.instance.SetState(ScreenStates.World);
 
-            if (_data.LobbyState == LobbyState.Reload)
+            // The subscribe flag is cleared whenever it is found set, also after a subscription
+            // bought inside a tile, where no lobby listens.
+            if (_data.LobbyState == LobbyState.Reload || GameModel.UserProgression.IsSubscribeProcessing)
             {
                 GameModel.UserProgression.IsSubscribeProcessing = false;
                 GameModel.SaveUserData();
@@ -138,6 +140,11 @@ namespace ColorGarden.Lobby.Controllers
 
         protected override void OnStop()
         {
+            // While the scene is torn down the tile manager can be gone before the lobby stops.
+            if (TileManager.instance == null)
+            {
+                return;
+            }
             ShowGallery(false);
             _worldNavigationBar.SetActive(false);
             TileManager.instance.Show(false);
