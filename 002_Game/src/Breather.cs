@@ -56,7 +56,7 @@ public class Breather : MonoBehaviour
 
     private System.Collections.IEnumerator DelayedStart()
     {
-        yield return new WaitForSecondsRealTime(StartDelay);
+        yield return new WaitForSecondsRealtime(StartDelay);
 
         Breath();
     }

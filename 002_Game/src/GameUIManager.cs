@@ -118,9 +118,9 @@ public class GameUIManager : MonoSingleton<GameUIManager>, IGameUIManager {
         appearanceObj.gameObject.SetActive(true);
         appearanceObj.Show(true);
         // Uses real time, so the popup timing ignores Time.timeScale.
-        yield return new WaitForSecondsRealTime(1.6f);
+        yield return new WaitForSecondsRealtime(1.6f);
         appearanceObj.Show(false);
-        yield return new WaitForSecondsRealTime(1f);
+        yield return new WaitForSecondsRealtime(1f);
         appearanceObj.gameObject.SetActive(false);
     }
 
@@ -148,7 +148,7 @@ public class GameUIManager : MonoSingleton<GameUIManager>, IGameUIManager {
 
     private IEnumerator DelayedShowGameUI()
     {
-        yield return new WaitForSecondsRealTime(.1f);
+        yield return new WaitForSecondsRealtime(.1f);
         _levelUpTextAppearance.Show(false);
     }
 

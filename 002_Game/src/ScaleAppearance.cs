@@ -52,7 +52,7 @@ public class ScaleAppearance : MonoBehaviour
         {
             // Children appear in order spread over the full duration, e.g. 0.5 s with 5 children
             // gives 0.1 s steps; the delay uses real time.
-            yield return new WaitForSecondsRealTime(_fullAppearanceDuration / _subObjectsScale.Length);
+            yield return new WaitForSecondsRealtime(_fullAppearanceDuration / _subObjectsScale.Length);
             // Children always grow to unit scale, not their prefab scale.
             LeanTween.scale(_subObjectsScale[i], Vector3.one, _duration).setEase(easeType).setIgnoreTimeScale(_ignoreTimeScale);
         }

@@ -157,16 +157,6 @@ namespace UnityEngine
         public float waitTime { get; set; }
     }
 
-    /// <summary>
-    /// The game's own spelling of WaitForSecondsRealtime.
-    /// </summary>
-    public sealed class WaitForSecondsRealTime : WaitForSecondsRealtime
-    {
-        public WaitForSecondsRealTime(float time) : base(time)
-        {
-        }
-    }
-
     public sealed class WaitUntil : CustomYieldInstruction
     {
         private readonly Func<bool> _predicate;

@@ -242,7 +242,7 @@ namespace Game.BELBEREL_Engine.Scripts.Common
         {
             yield return new WaitUntil(() => _isInitialized);
             // Staggered by grid position: the block at (3,_,4) waits 0.21 seconds.
-            yield return new WaitForSecondsRealTime((Coord.x + Coord.z) * .03f);
+            yield return new WaitForSecondsRealtime((Coord.x + Coord.z) * .03f);
             LeanTween.scale(gameObject, Vector3.one, .5f).setEaseOutExpo();
         }
     }
