@@ -9,14 +9,10 @@ public class AnalyticsEventPopupClosed : AnalyticsEventBase
 
     public override string EventName => "Popup_Closed";
 
-    /// <summary>
-    /// "PopupActionTaken" is always sent as the literal "Opened" for this event, not the
-    /// PopupActionTaken field.
-    /// </summary>
     public override Dictionary<string, object> Data => new Dictionary<string, object>(base.Data)
     {
         { "popupNumber", popupNumber },
-        { "PopupActionTaken", "Opened" },
+        { "PopupActionTaken", PopupActionTaken },
         { "CurrentSale", CurrentSale },
         { "TriggeredBy", TriggeredBy },
     };

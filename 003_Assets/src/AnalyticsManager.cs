@@ -132,6 +132,7 @@ public static class AnalyticsManager
         SendEvent(new AnalyticsEventPopupClosed
         {
             popupNumber = _popupNumber,
+            PopupActionTaken = "Closed",
             TriggeredBy = _lastIAPPopupTrigger
         });
     }
@@ -262,6 +263,7 @@ public static class AnalyticsManager
         _eventNumber = 0;
         _interstitialNumber = 0;
         _rvNumber = 0;
+        _popupNumber = 0;
         // Reads from PlayerPrefs rather than the cached field, so the count stays in line with
         // what Init stored. Example: stored 7 becomes session 8.
         _sessionNumber = PlayerPrefs.GetInt("SessionNumber", 0) + 1;

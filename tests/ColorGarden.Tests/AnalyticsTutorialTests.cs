@@ -141,6 +141,12 @@ namespace ColorGarden.Tests
             Assert.Equal((-1, "Package", energy - 1), ((int) spent["EnergyAmount"], (string) spent["EnergyType"], (int) spent["EnergyBalance"]));
             Assert.Equal("(2, 1)", (string) session.First(e => (string) e["event"] == "Tile_Started")["properties"]["TileID"]);
             Assert.Equal("Lobby/GetBlocksClicked", (string) session.Last()["properties"]["TriggeredBy"]);
+
+            // Closing the VIP popup reports that it was closed.
+            Click("WorldTile[0,2]");
+            Press("VipPopup", "_closeButton");
+            GameBoot.Until(() => Events().Any(e => (string) e["event"] == "Popup_Closed"));
+            Assert.Equal("Closed", (string) Events().Single(e => (string) e["event"] == "Popup_Closed")["properties"]["PopupActionTaken"]);
         }
 
         /// <summary>
