@@ -80,7 +80,7 @@ public class GameUIManager : MonoSingleton<GameUIManager>, IGameUIManager {
 
     public void ShowDecorationHint(bool isShow)
     {
-        _decorationsPanelAppearance.Show(false);
+        _decorationsPanelAppearance.Show(isShow);
     }
 
     private void OnMapDataIsLoaded(MapDescription map)

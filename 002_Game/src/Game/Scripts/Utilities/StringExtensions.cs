@@ -8,8 +8,7 @@ namespace Game.Scripts.Utilities
             if(value >= 100000000000)      { return ((value / 1000000000)).ToString("#,0" + "B"); }
             if(value >= 10000000000)       { return ((value / 1000000000)).ToString("0.#" + "B"); }
             if(value >= 100000000)         { return ((value / 1000000)).ToString("#,0" + "M"); }
-            // Only this branch puts a space before the suffix, giving "12.3 M".
-            if(value >= 10000000)          { return ((value / 1000000)).ToString("0.#" + " M"); }
+            if(value >= 10000000)          { return ((value / 1000000)).ToString("0.#" + "M"); }
             // 123,456 becomes "123K"; values under 10,000 print in full with group separators.
             if(value >= 100000)            { return ((value / 1000)).ToString("#,0" + "K"); }
             if(value >= 10000)             { return ((value / 1000)).ToString("0.#" + "K"); }

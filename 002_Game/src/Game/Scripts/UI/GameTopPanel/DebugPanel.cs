@@ -76,15 +76,15 @@ namespace Game.Scripts.UI.GameTopPanel
     }
 
     /// <summary>
-    /// Fires on every edit. Only text that parses as an IP address enables the proxy; empty or
-    /// partial input disables it and passes IPAddress.None.
+    /// Fires on every edit. Only text that parses as a four-part IP address enables the proxy;
+    /// empty or partial input disables it and passes IPAddress.None.
     /// </summary>
     private void OnProxyTextChanged(string arg0)
     {
       if (!string.IsNullOrEmpty(arg0))
       {
         var address = IPAddress.None;
-        if (IPAddress.TryParse(arg0, out address))
+        if (IPAddress.TryParse(arg0, out address) && arg0.Split('.').Length == 4)
         {
           OnProxyStateChanged?.Invoke(true, address);
           return;
