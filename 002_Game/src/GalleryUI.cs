@@ -166,8 +166,7 @@ public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView, IVipPopupEvent 
     }
 
     /// <summary>
-    /// More stars sort first, then lower Order. Never returns 0, so equal keys are not treated as
-    /// equal, and results may differ from run to run.
+    /// More stars sort first, then lower Order; equal stars and Order compare as equal.
     /// </summary>
     private class TileComparer : IComparer<TileCompareKey> {
         public int Compare(TileCompareKey t1, TileCompareKey t2) {
@@ -177,7 +176,7 @@ public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView, IVipPopupEvent 
             if (state1.EarnedStars > state2.EarnedStars) return -2;
             if (state1.EarnedStars < state2.EarnedStars) return 2;
             if (t1.Data.Order > t2.Data.Order) return 1;
-            return -1;
+            return t1.Data.Order < t2.Data.Order ? -1 : 0;
         }
     }
 }

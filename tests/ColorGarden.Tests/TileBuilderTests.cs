@@ -83,6 +83,23 @@ namespace ColorGarden.Tests
         }
 
         /// <summary>
+        /// A block id missing from the blocks library (the sand of layer 0) is built and listed as grass (id 1).
+        /// </summary>
+        [Fact]
+        public void UnknownBlockIdIsBuiltAsGrass()
+        {
+            string save = GameBoot.NewSave();
+            GameBoot.Start(save, port: Port);
+            GameBoot.Start(save, port: Port);
+            Model.GetCurrentTileData(0, 0)._blocks[0, 0, 1].Id = 99;
+            Click(GameBoot.Find("WorldTile[0,0]"));
+            GameBoot.Tap("_submitButton");
+            GameBoot.Until(() => GameBoot.Find("Block:[0,0,1]") != null);
+            Assert.Equal(1, Block("Block:[0,0,1]").Id);
+            Assert.Equal(1, GameBoot.Find("_blockButtonContainer").transform.childCount);
+        }
+
+        /// <summary>
         /// Subscribing from that popup inside the tile, where no lobby listens, is finished by the
         /// next lobby.
         /// </summary>

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts;
 using Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts.Data;
 using Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts.Types;
 using Assets.Game.Scripts.Data;
@@ -80,6 +81,39 @@ namespace ColorGarden.Tests
             Press("resetPositionInteractiveButton", "_button");
             EngineLoop.Run(1f);
             Assert.Equal(Vector3.zero, map.localPosition);
+
+            // A narrower world keeps no tiles of the columns it lacks.
+            GameBoot.Tap("_rightNavButton");
+            Model.CurrentMapData.Width = 3;
+            GameBoot.Tap("_leftNavButton");
+            GameBoot.Tap("_rightNavButton");
+            Assert.Null(GameBoot.Find("WorldTile[3,0]"));
+            Assert.NotNull(GameBoot.Find("WorldTile[2,0]"));
+        }
+
+        /// <summary>
+        /// Baking every block of the library when no used ids are given, drawing only the image
+        /// variants that loaded (grass gets nine missing ones), and a map image at half scale.
+        /// </summary>
+        [Fact]
+        public void BlockImagesBakeWithoutUsedIdsAndDrawLoadedVariantsAtAnyScale()
+        {
+            EngineLoop.Reset();
+            var lib = ScriptableObject.CreateInstance<BlocksLib>();
+            lib.FromJson = Resources.Load<TextAsset>("BlocksLib");
+            lib.DeserializeFromJson();
+            lib.BlockList.Single(b => b.Id == 1).ImageFileNamesJSON.AddRange(Enumerable.Repeat("Tiles/Missing.png", 9));
+            TileRenderer.ClearBake();
+            TileRenderer.BakeBlockTextures(null, null, lib.BlockList);
+            var map = Resources.Load<TextAsset>("Maps/1_OutDoor").text.Deserialize<Assets.Game.BELBEREL_Engine.Scripts.Data.MapData>();
+
+            var tileDraws = TileRenderer.GenerateTileTexture(new TileState(), map.GetTile(0, 0)).Draws;
+            Assert.Equal(6, tileDraws.Count);
+            Assert.DoesNotContain(tileDraws, d => d.Texture == null);
+            var draws = TileRenderer.GenerateMapTexture(map, out _).Draws;
+            var halfDraws = TileRenderer.GenerateMapTexture(map, out _, 0.5f).Draws;
+            Assert.DoesNotContain(draws, d => d.Texture == null);
+            Assert.Equal(draws.Select(d => d.ScreenRect.y / 2), halfDraws.Select(d => d.ScreenRect.y));
         }
 
         [Fact]

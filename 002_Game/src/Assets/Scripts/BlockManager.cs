@@ -66,11 +66,11 @@ namespace Assets.Scripts
 		{
 			ResetBlocks();
 
-			// One row object per layer; the layer at Depth - 1 is named "Decorations", and layers
+			// One row object per layer; the top layer (Height - 1) is named "Decorations", and layers
 			// above the completed height start hidden.
 			for (int i = 0; i < tileData.Height; i++)
 			{
-				GameObject row = new GameObject(i == (tileData.Depth - 1) ? "Decorations" : $"Row {i + 1}") ;
+				GameObject row = new GameObject(i == (tileData.Height - 1) ? "Decorations" : $"Row {i + 1}") ;
 				row.transform.SetParent(_blockContainer, false);
 				row.SetActive(i <= tileState.CompletedHight);
 				_rows.Add(row.transform);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Common;
 using Game.BELBEREL_Engine.Scripts.Common;
 using Game.BELBEREL_Engine.Scripts.Data;
@@ -24,7 +25,7 @@ namespace Assets.Scripts
   
         /// <summary>
         /// Views persist across LoadMap calls; a cell already present is reused and only re-set up,
-        /// so handlers are attached once per view.
+        /// so handlers are attached once per view; cells outside a smaller map are removed.
         /// </summary>
         private Dictionary<Vector2Int, TileView> _worldTilesDic = new Dictionary<Vector2Int, TileView>();
 
@@ -59,6 +60,13 @@ namespace Assets.Scripts
             float deltaY = TILE_PIXELS_HIGH * 0.5f;
             // Centers the map horizontally: a 4-wide map shifts left by 2 * 307 = 614.
             float xOffset = map.Width / 2f * deltaX;
+
+            // Views of cells that this map lacks, left from a larger map, are removed.
+            foreach (var cell in _worldTilesDic.Keys.Where(c => c.x >= map.Width || c.y >= map.Depth).ToList())
+            {
+                Destroy(_worldTilesDic[cell].gameObject);
+                _worldTilesDic.Remove(cell);
+            }
 
             // x runs high to low and z low to high, the same order the renderer draws cells, so
             // sibling order keeps nearer tiles on top.

@@ -24,7 +24,7 @@ namespace Game.BELBEREL_Engine.Scripts.Common
         {
             get
             {
-                _animatedCoin.transform.localPosition = _harvestingCoinIcon.transform.position;
+                _animatedCoin.transform.position = _harvestingCoinIcon.transform.position;
                 _animatedCoin.SetActive(true);
                 return _animatedCoin;
             }

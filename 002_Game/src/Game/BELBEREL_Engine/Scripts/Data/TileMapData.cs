@@ -49,8 +49,8 @@ namespace Game.BELBEREL_Engine.Scripts.Data
                     // Id 0 marks an empty cell and is skipped.
                     if (block.Id == 0)
                         continue;
-                    // First throws if an id has no matching metadata entry.
-                    var blockData = BlockManager.instance.BlocksMetadata.First(b => b.Id == block.Id);
+                    // An id with no metadata entry counts as block 1, as BlockManager builds it.
+                    var blockData = BlockManager.instance.GetBlockData(block.Id) ?? BlockManager.instance.GetBlockData(1);
                     blocks.Add(blockData);
                 }
             }

@@ -137,7 +137,7 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
             // Same back-to-front order as the tile views so nearer blocks overwrite farther ones.
             for (int x = mapData.Width-1; x >= 0; x--)
                 for (int z = 0; z < mapData.Depth; z++)
-                    DrawMapTexture(mapData.GetTile(x, z), resultingDimensions, x * mapData.TileBlockWidth, z * mapData.TileBlockDepth,  (mapData.Depth - z - 1)* mapData.TileBlockDepth);
+                    DrawMapTexture(mapData.GetTile(x, z), resultingDimensions, x * mapData.TileBlockWidth, z * mapData.TileBlockDepth,  (mapData.Depth - z - 1)* mapData.TileBlockDepth, scale);
 
             EndTileRendering();
             return result;
@@ -197,12 +197,15 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
         }
 
         /// <summary>
-        /// Picks a random image variant per draw, so the same block can look different between
-        /// renders.
+        /// Picks a random loaded image variant per draw, so the same block can look different between
+        /// renders; a block with none loaded is not drawn.
         /// </summary>
         private static void DrawBlock(int x, int y, int z, TileMapData tileData, Vector2Int dimensions, BlockTextureData blockData, float scale, Material mat = null)
         {
-            var randomImageIndex = Random.Range(0, blockData.Textures.Length);
+            var loadedImageIndices = Enumerable.Range(0, blockData.Textures.Length).Where(i => blockData.Textures[i] != null).ToList();
+            if (loadedImageIndices.Count == 0)
+                return;
+            var randomImageIndex = loadedImageIndices[Random.Range(0, loadedImageIndices.Count)];
             var image = blockData.Textures[randomImageIndex];
             var resultingImageHeight = blockData.Height[randomImageIndex];
             var resultingImageWidth = blockData.Width[randomImageIndex];
@@ -224,7 +227,7 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
         /// Map version: offsets shift each tile into its place in the map grid; no grayscale
         /// material.
         /// </summary>
-        private static void DrawMapTexture(TileMapData tileData, Vector2Int dimensions, int blockOffsetX, int blockOffsetY, int tileHeightOffset)
+        private static void DrawMapTexture(TileMapData tileData, Vector2Int dimensions, int blockOffsetX, int blockOffsetY, int tileHeightOffset, float scale)
         {
             var maxHeight = tileData.Height - 1;
             var startOffsetBlockHeight = 0 ;
@@ -243,7 +246,10 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
                         var resultingImageWidth = BlockWidth;
                         if (blockId != BlockData.Empty.Id && BakedTextureData.TryGetValue(blockId, out var blockData))
                         {
-                            var randomImageIndex = Random.Range(0, blockData.Textures.Length);
+                            var loadedImageIndices = Enumerable.Range(0, blockData.Textures.Length).Where(i => blockData.Textures[i] != null).ToList();
+                            if (loadedImageIndices.Count == 0)
+                                continue;
+                            var randomImageIndex = loadedImageIndices[Random.Range(0, loadedImageIndices.Count)];
                             var image = blockData.Textures[randomImageIndex];
                             resultingImageHeight = blockData.Height[randomImageIndex];
                             resultingImageWidth = blockData.Width[randomImageIndex];
@@ -253,7 +259,7 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
 
                             var resultingOffsetX = (x + blockOffsetX + z + blockOffsetY) * BlockDeltaX + xOffset;
                             var resultingOffsetY = (x + blockOffsetX + tileHeightOffset + tileData.Depth - z - 1 + y * 2) * BlockDeltaY + yOffset;
-                            resultingOffsetY = dimensions.y - resultingImageHeight - resultingOffsetY;
+                            resultingOffsetY = dimensions.y/scale - resultingImageHeight - resultingOffsetY;
 
                             Graphics.DrawTexture(new Rect(resultingOffsetX, resultingOffsetY, resultingImageWidth, resultingImageHeight), image);
                         }
@@ -303,7 +309,7 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
         private static bool _isBaked;
         /// <summary>
         /// Runs once until ClearBake; a null block list returns without marking baked, so a later
-        /// call can still bake.
+        /// call can still bake. Without used ids every block of the list is baked.
         /// </summary>
         public static void BakeBlockTextures(Material grayScaleMaterialOn, Material grayScaleMaterialOff, List<BlockData> blocks = null, IEnumerable<int> usedBlockIds = null)
         {
@@ -317,7 +323,7 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
             GrayScaleMaterialOff = grayScaleMaterialOff;
 
             BlockTextureData blockTexturesData = null;
-            foreach (var blockId in usedBlockIds)
+            foreach (var blockId in usedBlockIds ?? blocks.Select(data => data.Id))
             {
                 // Ids already baked are kept, including repeats in usedBlockIds.
                 if (BakedTextureData.ContainsKey(blockId))
