@@ -9,6 +9,7 @@ using ColorGarden.Communication.Communicators;
 using ColorGarden.Dto.Authentication;
 using ColorGarden.Dto.PlayerData;
 using ColorGarden.Player;
+using Game.BELBEREL_Engine.Scripts.Common;
 using Infra.Communication;
 using Infra.Communication.Strategy;
 using Infra.Core;
@@ -139,6 +140,33 @@ namespace ColorGarden.Tests
                 () => throw new NoResponseException("down", null), "none"));
             await Assert.ThrowsAnyAsync<OperationCanceledException>(() => strategies.RetryOnAuthException<string, ApiResponseException>(
                 () => Task.FromResult("ok"), "none", new CancellationToken(true)));
+        }
+
+        [Fact]
+        public async Task ReconnectRetryWithNoNetworkWaitsAndEndsWhenCancelled()
+        {
+            var cancel = new CancellationTokenSource(200);
+            var popup = new CountingPopup();
+            Func<Task> offline = async () =>
+            {
+                await Task.Yield();
+                throw new NoResponseException("down", null);
+            };
+
+            Task retry = new ExecutionStrategies(new CountingLogin()).RetryIfNoInternetWithReconnectPopup(offline, popup, cancel.Token);
+            Assert.Same(retry, await Task.WhenAny(retry, Task.Delay(5000)));
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => retry);
+            Assert.Equal(1, popup.Shown);
+        }
+
+        private class CountingPopup : IView
+        {
+            public int Shown;
+
+            public void SetActive(bool isActive)
+            {
+                Shown++;
+            }
         }
 
         private class CountingLogin : ILoginService

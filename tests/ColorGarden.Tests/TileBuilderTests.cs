@@ -30,6 +30,8 @@ namespace ColorGarden.Tests
             GameBoot.Tap("_submitButton");
             GameBoot.Until(() => GameBoot.Find("Block:[1,0,0]") != null);
             Assert.Null(GameBoot.Find("_priceLabel"));
+            var container = (RectTransform) GameBoot.Find("_blockButtonContainer").transform;
+            float builtX = container.anchoredPosition.x;
 
             Click(SelectorButton(0));
             Click(GameBoot.Find("Block:[1,0,0]"));
@@ -49,6 +51,8 @@ namespace ColorGarden.Tests
             Assert.Equal(1, Model.CurrentLevelState.EarnedStars);
             Assert.Equal(1, Model.CurrentLevelState.CompletedHight);
             Assert.Equal(5, Model.CurrentLevelState.StarsHarvestingAmount);
+            // The next layer's rebuild puts the buttons where the first build did.
+            Assert.Equal(builtX, container.anchoredPosition.x);
             Click(SelectorButton(0));
             Click(GameBoot.Find("Block:[0,1,0]"));
 

@@ -24,7 +24,7 @@ namespace ColorGarden.TileBuilder
 
         public void SetActiveAnimated(bool isActive)
         {
-            Show(isActive, isActive);
+            Show(isActive, true);
         }
 
         private void Start()
@@ -84,9 +84,8 @@ namespace ColorGarden.TileBuilder
             }
 
             var position = _blockButtonContainer.anchoredPosition;
-            // Every rebuild moves the container 200 units to the right of where it was, so
-            // repeated rebuilds add up.
-            position = new Vector2(position.x + 200, position.y);
+            // Every rebuild puts the container back at 200 units, undoing any earlier scroll.
+            position = new Vector2(200, position.y);
             _blockButtonContainer.anchoredPosition = position;
         }
 

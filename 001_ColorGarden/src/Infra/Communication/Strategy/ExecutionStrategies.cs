@@ -14,6 +14,8 @@ namespace Infra.Communication.Strategy
     {
         private static readonly Logger Log = LogManager.Default.GetLogger(nameof(ExecutionStrategies));
 
+        private const int ReconnectIntervalMs = 500;
+
         private readonly ILoginService _loginService;
 
         public ExecutionStrategies(ILoginService loginService)
@@ -32,12 +34,12 @@ namespace Infra.Communication.Strategy
         public Task<T> RetryOnAuthException<T, TException>(Func<Task<T>> funcOfTask, T defaultValue, CancellationToken cancellationToken,
             int maximumRetries = 1) where TException : Exception
         {
-            // Only ApiResponseException triggers a retry here; on an auth error code it
-            // re-authenticates before the next attempt, while other error codes retry without a
+            // TException triggers a retry here; on an ApiResponseException with an auth error code
+            // it re-authenticates before the next attempt, while other failures retry without a
             // login.
-            return RetryOnException<T, ApiResponseException>(funcOfTask, async (e) =>
+            return RetryOnException<T, TException>(funcOfTask, async (e) =>
             {
-                if (ResponseErrorCode.AuthErrors.Contains(e.ErrorCode))
+                if (e is ApiResponseException apiException && ResponseErrorCode.AuthErrors.Contains(apiException.ErrorCode))
                 {
                     await _loginService.Authenticate();
                 }
@@ -46,8 +48,8 @@ namespace Infra.Communication.Strategy
 
         /// <summary>
         /// Repeats funcOfTask until it completes without a bad or missing response, showing the
-        /// popup after each failure; the token is not checked, so with no network this loops with
-        /// no limit.
+        /// popup after each failure and waiting ReconnectIntervalMs before the next attempt; a
+        /// cancelled token ends the wait with OperationCanceledException.
         /// </summary>
         public async Task RetryIfNoInternetWithReconnectPopup(Func<Task> funcOfTask,  IView popup, CancellationToken token)
         {
@@ -65,6 +67,7 @@ namespace Infra.Communication.Strategy
                 {
                 }
                 popup.SetActive(true);
+                await Task.Delay(ReconnectIntervalMs, token);
             }
         }
     }
