@@ -16,24 +16,24 @@ public class Breather : MonoBehaviour
 
     private void Start()
     {
+        // Captured after OnEnable has already started the tween, so scaling back relies on the
+        // tween not having moved yet.
+        baseScale = transform.localScale;
+
         if (UntilClicked)
         {
-            // Already clicked earlier: skips the listener and baseScale, yet OnEnable still starts
-            // the pulse.
+            // Already clicked earlier: skips the listener, and OnEnable does not start the pulse.
             if (PlayerPrefs.GetInt(gameObject.name, 0) == 1)
                 return;
 
             GetComponent<Button>().onClick.AddListener(OnClick);
         }
-
-        // Captured after OnEnable has already started the tween, so scaling back relies on the
-        // tween not having moved yet.
-        baseScale = transform.localScale;
     }
 
     private void OnEnable()
     {
-        Breath();
+        if (!UntilClicked || PlayerPrefs.GetInt(gameObject.name, 0) == 0)
+            Breath();
     }
 
     private void OnDisable()

@@ -74,6 +74,8 @@ public class Panner : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
         LeanTween.cancel(_target.gameObject);
         StopDragCoroutine();
         _target.localPosition = Vector3.zero;
+        // The cancelled reset tween can no longer re-enable panning on completion.
+        _canPan = true;
         IsPanning = false;
         // Also clears the pinch flag and restores the canvas scale.
         _canvasZoom.Reset();
@@ -136,8 +138,9 @@ public class Panner : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
     public void OnEndDrag(PointerEventData eventData)
     {
         IsPanning = false;
-        // No glide after hitting the edge, which would only push outward again.
-        if (!IsOverflowMaxDistance)
+        // No glide after hitting the edge, which would only push outward again, nor while drags
+        // are ignored.
+        if (!IsOverflowMaxDistance && _canPan && !PinchZoom.IsPinching)
         {
             SmoothlyEndDrag(eventData);
         }
@@ -163,9 +166,9 @@ public class Panner : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
         
         while (elapsedTime < _endDragEventConfig.Duration)
         {
-            // Clamps the glide target onto the boundary as soon as the raw delta would leave the
+            // Clamps the glide target onto the boundary when the scaled target lies outside the
             // circle.
-            if ((_target.localPosition + positionOffset).magnitude > _currentMaxDistance)
+            if (finalEndPos.magnitude > _currentMaxDistance)
             {
                 var scaledPosition = _target.localPosition.normalized * _currentMaxDistance;
                 finalEndPos = scaledPosition;

@@ -19,16 +19,14 @@ public class ScaleAppearance : MonoBehaviour
     [SerializeField] 
     private GameObject[] _subObjectsScale;
 
-    private void Start()
+    private void Awake()
     {
-        
+        // Read once, so re-enabling mid-animation still grows to the full scale.
+        baseScale = transform.localScale;
     }
 
     private void OnEnable()
     {
-        // The current scale is read as the target, so re-enabling mid-animation keeps the partial
-        // scale.
-        baseScale = transform.localScale;
         transform.localScale = Vector3.zero;
         var easeType = _easeBack ? LeanTweenType.easeOutBack : LeanTweenType.easeOutExpo;
         LeanTween.scale(gameObject, baseScale, _duration).setEase(easeType).setIgnoreTimeScale(_ignoreTimeScale);

@@ -39,14 +39,18 @@ public class UIAppearance : MonoBehaviour
     protected virtual void Awake()
     {
         _rect = GetComponent<RectTransform>();
-        // Starts hidden, whatever the layout was at edit time.
-        _rect.pivot = _pivotOffScreen;
         
+        // Starts hidden, whatever the layout was at edit time.
         if (_moveOnRect)
         {
             // In rect mode the on-screen target becomes the anchored position at load, overriding
             // the inspector value.
             _pivotOnScreen = _rect.anchoredPosition;
+            _rect.anchoredPosition = _pivotOffScreen;
+        }
+        else
+        {
+            _rect.pivot = _pivotOffScreen;
         }
 
         if (_useFade)

@@ -111,6 +111,39 @@ namespace ColorGarden.Tests
         }
 
         /// <summary>
+        /// A hint's pulse stops for good once clicked: re-enabled, or made again on a later launch,
+        /// it stays still and keeps its scale when hidden.
+        /// </summary>
+        [Fact]
+        public void ClickedHintPulseStopsForGood()
+        {
+            GameBoot.Start(GameBoot.NewSave(), port: Port);
+            GameObject Hint()
+            {
+                var hint = new GameObject("Hint");
+                hint.SetActive(false);
+                hint.AddComponent<Button>();
+                hint.AddComponent<Breather>().UntilClicked = true;
+                hint.SetActive(true);
+                EngineLoop.Run(0.3f);
+                return hint;
+            }
+
+            GameObject first = Hint();
+            Assert.NotEqual(Vector3.one, first.transform.localScale);
+            first.GetComponent<Button>().onClick.Invoke();
+            first.SetActive(false);
+            first.SetActive(true);
+            EngineLoop.Run(0.3f);
+            Assert.Equal(Vector3.one, first.transform.localScale);
+
+            GameObject later = Hint();
+            Assert.Equal(Vector3.one, later.transform.localScale);
+            later.SetActive(false);
+            Assert.Equal(Vector3.one, later.transform.localScale);
+        }
+
+        /// <summary>
         /// Relaunched: a bought tile, its way back and the store reach the collector with this
         /// session's numbers in order (the IP is the one the first start in this process fetched).
         /// </summary>

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Assets.Scripts;
 using ColorGarden.TileBuilder;
 using Game.BELBEREL_Engine.Scripts.Common;
@@ -158,6 +159,36 @@ namespace ColorGarden.Tests
         {
             Transform container = GameBoot.Find("_blockButtonContainer")?.transform;
             return container != null && container.childCount > index ? container.GetChild(index).gameObject : null;
+        }
+
+        /// <summary>
+        /// A pop-up disabled while it grows grows to its full scale when enabled again; a panel that
+        /// moves by anchored position starts at its off-screen position, its pivot untouched.
+        /// </summary>
+        [Fact]
+        public void AppearancesReachTheirFullScaleAndStartOffScreen()
+        {
+            GameBoot.Start(GameBoot.NewSave(), port: Port);
+            var popup = new GameObject("Popup");
+            popup.transform.localScale = new Vector3(2f, 2f, 2f);
+            popup.AddComponent<ScaleAppearance>();
+            EngineLoop.Run(0.1f);
+            popup.SetActive(false);
+            popup.SetActive(true);
+            EngineLoop.Run(1f);
+            Assert.Equal(new Vector3(2f, 2f, 2f), popup.transform.localScale);
+
+            var panel = new GameObject("Panel");
+            panel.SetActive(false);
+            var rect = (RectTransform) panel.transform;
+            rect.anchoredPosition = new Vector2(0f, 100f);
+            var appearance = panel.AddComponent<UIAppearance>();
+            typeof(UIAppearance).GetField("_moveOnRect", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(appearance, true);
+            typeof(UIAppearance).GetField("_pivotOffScreen", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(appearance, new Vector2(0f, -900f));
+            panel.SetActive(true);
+            Assert.Equal((new Vector2(0.5f, 0.5f), new Vector2(0f, -900f)), (rect.pivot, rect.anchoredPosition));
+            appearance.Show(true, false);
+            Assert.Equal(new Vector2(0f, 100f), rect.anchoredPosition);
         }
 
         private static TileBlockView Block(string name)

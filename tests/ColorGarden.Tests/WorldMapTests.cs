@@ -9,9 +9,11 @@ using Assets.Scripts;
 using ColorGarden.JsonBuilder;
 using Game.BELBEREL_Engine.Scripts.Common;
 using Game.BELBEREL_Engine.Scripts.EtoE2Migration;
+using Game.Scripts.Game.CustomViews;
 using JellyTools.Utils;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -89,6 +91,22 @@ namespace ColorGarden.Tests
             GameBoot.Tap("_rightNavButton");
             Assert.Null(GameBoot.Find("WorldTile[3,0]"));
             Assert.NotNull(GameBoot.Find("WorldTile[2,0]"));
+            GameBoot.Tap("_leftNavButton");
+
+            // Shown again, the reset button sits where it was first shown, no higher.
+            var reset = GameBoot.Find("resetPositionInteractiveButton").GetComponent<InteractiveButton>();
+            reset.SetActive(true);
+            Vector3 shown = reset.transform.localPosition;
+            reset.SetActive(false);
+            reset.SetActive(true);
+            Assert.Equal(shown, reset.transform.localPosition);
+
+            // A tile opened while the reset still runs can still be dragged.
+            Press("resetPositionInteractiveButton", "_button");
+            GameBoot.Find("WorldTile[3,2]").GetComponent<IPointerClickHandler>().OnPointerClick(null);
+            GameBoot.Until(() => GameBoot.Find("_blockButtonContainer") != null);
+            Panner.instance.OnDrag(new PointerEventData(null) { delta = new Vector2(10f, 0f) });
+            Assert.Equal(new Vector3(10f, 0f, 0f), map.localPosition);
         }
 
         /// <summary>

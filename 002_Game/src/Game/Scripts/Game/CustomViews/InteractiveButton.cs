@@ -43,7 +43,7 @@ namespace Game.Scripts.Game.CustomViews
 
             if (isActive)
             {
-                var pos = _rectTransform.anchoredPosition;
+                var pos = _defaultAnchoredPos;
                 // Jumps straight to the shifted position: a default of 100 with an offset of 30
                 // lands at 70.
                 pos.x = CalculateMoveXPosition();
@@ -54,8 +54,8 @@ namespace Game.Scripts.Game.CustomViews
                 _rectTransform.anchoredPosition = _defaultAnchoredPos;
             }
 
-            // Runs on every call, shown or hidden, so each call shifts the button up by another
-            // 0.7 world units.
+            // Runs on every call, shown or hidden, after the position is set from the stored one,
+            // so the button always ends 0.7 world units above it.
             transform.Translate(Vector3.up * 0.7f);
         }
 
@@ -65,8 +65,8 @@ namespace Game.Scripts.Game.CustomViews
             if (isActive)
             {
                 LeanTween.cancel(gameObject);
-                // The target is taken from the current position, so showing while already shifted
-                // slides a further _offsetX left.
+                // The target is taken from the stored position, so showing while already shifted
+                // slides no further.
                 LeanTween.moveX(_rectTransform, CalculateMoveXPosition(), _duration).setEase(LeanTweenType.easeInBack);
             }
             else
@@ -76,12 +76,12 @@ namespace Game.Scripts.Game.CustomViews
         }
 
         /// <summary>
-        /// With the default isOn the result is current x minus _offsetX; passing false adds it
+        /// With the default isOn the result is the stored x minus _offsetX; passing false adds it
         /// instead.
         /// </summary>
         private float CalculateMoveXPosition(bool isOn = true)
         {
-            var pos = _rectTransform.anchoredPosition;
+            var pos = _defaultAnchoredPos;
             return !isOn ? pos.x + _offsetX : pos.x - _offsetX;
         }
 

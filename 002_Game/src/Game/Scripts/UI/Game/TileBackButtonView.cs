@@ -37,8 +37,11 @@ namespace Game.Scripts.UI.Game
     private void Show(bool isActive, bool isAnimated)
     {
       // The object is activated before the appearance is told to show, because an inactive object
-      // cannot run its show animation.
-      this.gameObject.SetActive(isActive);
+      // cannot run its show animation; hiding with animation leaves it active for the same reason.
+      if (!isAnimated || isActive)
+      {
+        this.gameObject.SetActive(isActive);
+      }
       UIAppearance uIAppearance = GetComponent<UIAppearance>();
       if (uIAppearance != null)
       {
