@@ -99,11 +99,11 @@ public class PinchZoom : MonoBehaviour
             var prevSecondTouchPos = secondTouch.position - secondTouch.deltaPosition;
             float prevMagnitude = (prevFirstTouchPos - prevSecondTouchPos).magnitude;
             float currentMagnitude = (firstTouch.position - secondTouch.position).magnitude;
-            float difference2 = prevMagnitude - currentMagnitude;
+            float difference = prevMagnitude - currentMagnitude;
             
             // A spread of 100 pixels in one frame with the default 0.21 speed adds 2.1 to the
             // scale before clamping.
-            canvas.scaleFactor -= difference2 * zoomSpeed * 0.1f;
+            canvas.scaleFactor -= difference * zoomSpeed * 0.1f;
             // Scale always stays between 0.5 and 2 regardless of the base scale.
             canvas.scaleFactor = Mathf.Clamp(canvas.scaleFactor, 0.5f, 2f); 
             
