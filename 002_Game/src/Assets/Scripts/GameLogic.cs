@@ -8,7 +8,6 @@ using UnityEngine;
 using Zenject;
 using Game.BELBEREL_Engine.Scripts.Data;
 using Game.BELBEREL_Engine.Scripts.EtoE2Migration;
-using IView = Game.Scripts.Model.IGameModel;
 
 namespace Assets.Scripts
 {
@@ -22,7 +21,7 @@ namespace Assets.Scripts
         public WorldAccess[] WorldsAccess;
 
         [Inject] private IWorldNavigationBarView _worldNavigationBarView;
-        [Inject] private IView _injectedGameModel;
+        [Inject] private IGameModel _injectedGameModel;
 
         private GameModel _gameModel;
         public GameModel GameModel => _gameModel;
