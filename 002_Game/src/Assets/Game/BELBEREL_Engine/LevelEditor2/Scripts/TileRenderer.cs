@@ -214,8 +214,8 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
             var xOffset = blockPlacementData.XOffset;
             var yOffset = blockPlacementData.YOffset;
             // Wider variants are centred on the standard 256-pixel cell.
-            var x3 = resultingImageWidth - BlockWidth;
-            var resultingOffsetX = (x + z) * BlockDeltaX + xOffset - x3*0.5f;
+            var extraWidth = resultingImageWidth - BlockWidth;
+            var resultingOffsetX = (x + z) * BlockDeltaX + xOffset - extraWidth*0.5f;
             var resultingOffsetY = (x + tileData.Depth - z - 1 + y*2) * BlockDeltaY + yOffset;
             // Converts to top-left origin; divides by scale since the GL matrix already scales
             // drawing.
