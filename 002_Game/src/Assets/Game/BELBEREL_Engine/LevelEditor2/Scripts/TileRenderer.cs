@@ -130,7 +130,7 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
             var resultingWidth = ((mapData.Width*mapData.TileBlockWidth + mapData.Depth*mapData.TileBlockDepth) * BlockDeltaX)*scale;
             var resultingHeight = ((mapData.Width * mapData.TileBlockWidth + mapData.Depth * mapData.TileBlockDepth + mapData.TileBlockHeight*2) * BlockDeltaY)*scale;
             resultingDimensions = new Vector2Int((int)resultingWidth, (int)resultingHeight);
-            var result = new RenderTexture((int)resultingDimensions.x, (int)resultingDimensions.y, 24);
+            var result = new RenderTexture(resultingDimensions.x, resultingDimensions.y, 24);
 
             BeginTileRendering(result, resultingDimensions, scale);
 
