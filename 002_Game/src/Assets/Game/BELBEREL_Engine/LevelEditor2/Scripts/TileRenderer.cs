@@ -302,9 +302,7 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
                 resultingData.SetBlockId(block.Id, x, y, z);
             }
 
-            var result = GenerateTileTexture(state, resultingData, out var dimensions, null, null, 0.3f);
-
-            return result;
+            return GenerateTileTexture(state, resultingData, out var dimensions, null, null, 0.3f);
         }
         private static bool _isBaked;
         /// <summary>
