@@ -10,7 +10,6 @@ using Game.Scripts.UI.GameTopPanel;
 using ColorGarden;
 using Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts;
 using Zenject;
-using System.Collections.Generic;
 using Game.Scripts.Model;
 using UnityEngine;
 
