@@ -188,7 +188,7 @@ namespace Assets.Scripts
 			// Layers 0 and 1 keep their default IsActive state.
 			if (coord.y >= 2)
 				newBlock.IsActive = isActive;
-			newBlock.name = $"{"Block"}:[{coord.x},{coord.y},{coord.z}]";
+			newBlock.name = $"Block:[{coord.x},{coord.y},{coord.z}]";
 
 			// Blocks not yet placed are positioned without their per-block offset; the offset
 			// position is kept apart as the colour position.
