@@ -105,7 +105,7 @@ namespace Game.BELBEREL_Engine.Scripts.Common
             // the blocks below.
             if (DecorationLevel != 0)
             {
-                _raycastImage.sprite = (byte) _blockData.Size == 0
+                _raycastImage.sprite = _blockData.Size == BlockSizeType.OneByOne
                     ? BlockManager.instance.EmptyTile
                     : BlockManager.instance.Empty2x2Tile;
                 
@@ -115,7 +115,7 @@ namespace Game.BELBEREL_Engine.Scripts.Common
 
         private void ShowUncolored()
         {
-            _tileImage.sprite = _raycastImage.sprite = (byte) _blockData.Size == 0
+            _tileImage.sprite = _raycastImage.sprite = _blockData.Size == BlockSizeType.OneByOne
                 ? BlockManager.instance.EmptyTile
                 : BlockManager.instance.Empty2x2Tile;
 
