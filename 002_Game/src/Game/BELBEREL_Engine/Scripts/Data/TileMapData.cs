@@ -80,18 +80,18 @@ namespace Game.BELBEREL_Engine.Scripts.Data
         }
 
         /// <summary>
-        /// The parameters fill the array in the order x, z, y.
+        /// The parameters fill the array in the order x, y, z.
         /// </summary>
-        public void SetBlockId(int id, int x, int z, int y)
+        public void SetBlockId(int id, int x, int y, int z)
         {
-            if (this._blocks[x, z, y] == null)
+            if (this._blocks[x, y, z] == null)
             {
                 // A missing cell is created with its id taken from the third index, and the next
                 // line overwrites that id anyway.
-                this._blocks[x, z, y] = new BlockPlacementData(y);
+                this._blocks[x, y, z] = new BlockPlacementData(z);
             }
 
-            this._blocks[x, z, y].Id = id;
+            this._blocks[x, y, z].Id = id;
         }
 
         /// <summary>
