@@ -110,15 +110,14 @@ namespace Game.BELBEREL_Engine.Scripts.Data
 
             try
             {
-                // The loop names differ from the axes they walk; the bounds follow the array's
-                // dimension order of width, height, depth.
-                for (var yID = 0; yID < width; yID++)
+                // The bounds follow the array's dimension order of width, height, depth.
+                for (var xID = 0; xID < width; xID++)
                 {
-                    for (var zID = 0; zID < height; zID++)
+                    for (var yID = 0; yID < height; yID++)
                     {
-                        for (var xID = 0; xID < depth; xID++)
+                        for (var zID = 0; zID < depth; zID++)
                         {
-                            data._blocks[yID, zID, xID] = new BlockPlacementData(0) {Id = 0};
+                            data._blocks[xID, yID, zID] = new BlockPlacementData(0) {Id = 0};
                         }
                     }
                 }
