@@ -45,14 +45,13 @@ namespace Game.Scripts.UI
     {
       _inputPointA.Point = startFlyPlace;
       BesierPointInput pointB = StarInputs[starIndex];
-      AtoBDataExtended data = new AtoBDataExtended()
+      return new AtoBDataExtended()
       {
         segment = AtoBUtiles.CalculateSegment( _inputPointA, pointB, Camera.main, 5f),
         count = 1,
         movingObject = _starObject,
         motionData = _motionPreset == null ? null : _motionPreset.Data
       };
-      return data;
     }
 
     public void AddStars(int amount, bool animate = false)
