@@ -26,10 +26,10 @@ namespace Game.Scripts.UI
       {
         List<BesierPointInput> starPoints = new List<BesierPointInput>();
         StarView[] starViews = _starComponent.StarViews;
-        foreach (StarView _view in starViews)
+        foreach (StarView starView in starViews)
         {
           BesierPointInput input = new BesierPointInput();
-          input.Point = _view.transform;
+          input.Point = starView.transform;
           input.Canvas = _mainCanvas;
           starPoints.Add(input);
         }
