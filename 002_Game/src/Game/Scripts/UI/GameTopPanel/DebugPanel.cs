@@ -79,12 +79,12 @@ namespace Game.Scripts.UI.GameTopPanel
     /// Fires on every edit. Only text that parses as a four-part IP address enables the proxy;
     /// empty or partial input disables it and passes IPAddress.None.
     /// </summary>
-    private void OnProxyTextChanged(string arg0)
+    private void OnProxyTextChanged(string text)
     {
-      if (!string.IsNullOrEmpty(arg0))
+      if (!string.IsNullOrEmpty(text))
       {
         var address = IPAddress.None;
-        if (IPAddress.TryParse(arg0, out address) && arg0.Split('.').Length == 4)
+        if (IPAddress.TryParse(text, out address) && text.Split('.').Length == 4)
         {
           OnProxyStateChanged?.Invoke(true, address);
           return;
