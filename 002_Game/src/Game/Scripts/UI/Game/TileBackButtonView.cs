@@ -42,10 +42,10 @@ namespace Game.Scripts.UI.Game
       {
         this.gameObject.SetActive(isActive);
       }
-      UIAppearance uIAppearance = GetComponent<UIAppearance>();
-      if (uIAppearance != null)
+      UIAppearance appearance = GetComponent<UIAppearance>();
+      if (appearance != null)
       {
-        uIAppearance.Show(isActive, isAnimated);
+        appearance.Show(isActive, isAnimated);
       }
     }
 
