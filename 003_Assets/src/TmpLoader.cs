@@ -4,7 +4,7 @@ using UnityEngine;
 public class TmpLoader : MonoBehaviour
 {
     static string _assetName = "";
-    public delegate void TmpLoaded(TMP_FontAsset tos, string error);
+    public delegate void TmpLoaded(TMP_FontAsset font, string error);
     static TmpLoaded _handler;
     public static TMP_FontAsset PubTos;
     public static void Initialize()
