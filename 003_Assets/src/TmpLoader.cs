@@ -6,7 +6,7 @@ public class TmpLoader : MonoBehaviour
     static string _assetName = "";
     public delegate void TmpLoaded(TMP_FontAsset font, string error);
     static TmpLoaded _handler;
-    public static TMP_FontAsset PubTos;
+    public static TMP_FontAsset LoadedFont;
     public static void Initialize()
     {
         // Points at the Resources folder inside the APK through a jar URL.
@@ -20,9 +20,9 @@ public class TmpLoader : MonoBehaviour
     public static void load(string boundName, string assetName, TmpLoaded handler)
     {
         // Once a font is cached, the handler is called at once with a null error.
-        if(PubTos != null)
+        if(LoadedFont != null)
         {
-            handler(PubTos, null);
+            handler(LoadedFont, null);
             return;
         }
     }
