@@ -17,7 +17,7 @@ public class TmpLoader : MonoBehaviour
     public static void Initialize(string assetBundleDirectoryURL)
     {
     }
-    public static void load(string boundName, string assetName, TmpLoaded handler)
+    public static void load(string bundleName, string assetName, TmpLoaded handler)
     {
         // Once a font is cached, the handler is called at once with a null error.
         if(LoadedFont != null)
