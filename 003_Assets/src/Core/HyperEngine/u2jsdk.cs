@@ -68,11 +68,11 @@ namespace Core.HyperEngine
             }
         }
 
-        public static bool isVideoReady(string pamam1)
+        public static bool isVideoReady(string placement)
         {
 			try {
 				AndroidJavaObject android = getAndroidJavaClass ();
-				object[] parameters = new object[1] { pamam1 };
+				object[] parameters = new object[1] { placement };
 				// Any failure, including running off Android, reports the video as not ready.
 				return android.CallStatic<bool> ("isVideoReady", parameters);
 			} catch (Exception e) {
