@@ -195,15 +195,15 @@ namespace Core.HyperEngine
             return path;
         }
 
-        public static void ModifyUILabelText(Transform tranform2,string path, string value)
+        public static void ModifyUILabelText(Transform root,string path, string value)
         {
             try
             {
-                if(tranform2 == null)
+                if(root == null)
                 {
                     return;
                 }
-                Transform transform = tranform2.Find(path);
+                Transform transform = root.Find(path);
                 if (transform != null)
                 {
                     Log(new object[] { "tranform  found path: ", path, ", value is:", value });
@@ -228,7 +228,7 @@ namespace Core.HyperEngine
                 }
                 else
                 {
-                    Log(new object[] { "ModifyUILabelText not found", tranform2.name, ", path", path, ", value is:", value });
+                    Log(new object[] { "ModifyUILabelText not found", root.name, ", path", path, ", value is:", value });
                 }
             }
             catch (Exception e)
@@ -240,9 +240,9 @@ namespace Core.HyperEngine
 		/// <summary>
 		/// Does nothing when the path is not found.
 		/// </summary>
-		public static void HideObj(Transform tranforms, string path)
+		public static void HideObj(Transform root, string path)
 		{
-			Transform transform = tranforms.Find(path);
+			Transform transform = root.Find(path);
 			if (transform != null)
 			{
 				transform.gameObject.SetActive(false);
