@@ -21,16 +21,16 @@ namespace Assets.Core.HyperEngine.Scripts.Engine.Config
             // This guard makes a second call from either path a no-op.
             if (_loadedConfig != null) return;
 
-            var engineConigFile = Resources.Load<HyperEngineConfig>("Hyper Engine Config");
+            var engineConfigFile = Resources.Load<HyperEngineConfig>("Hyper Engine Config");
 
             // On a missing asset the config stays null and both getters return null.
-            if(engineConigFile == null)
+            if(engineConfigFile == null)
             {
                 Debug.LogError("[HyperEngine] Failed to find engine config file!");
                 return;
             }
 
-            _loadedConfig = engineConigFile.Configuration;
+            _loadedConfig = engineConfigFile.Configuration;
         }
 
         public static BaseGameConfiguration GetLoadedBaseConfig()
