@@ -109,9 +109,9 @@ public class AnalyticsEventEndSession : AnalyticsEventBase
     private void GetCoinsSpent(string mapId, List<TileState> tileStates)
     {
         double spentCoins = 0;
-        foreach (var tileStateSpentCoins in tileStates)
+        foreach (var tileState in tileStates)
         {
-            spentCoins += tileStateSpentCoins.CoinsSpent;
+            spentCoins += tileState.CoinsSpent;
         }
         TileInventory.CoinsSpentDictionary.Add(mapId, spentCoins);
     }
@@ -123,9 +123,9 @@ public class AnalyticsEventEndSession : AnalyticsEventBase
     private void GetNecessaryCoins(string mapId, List<TileState> tileStates)
     {
         double necessaryCoins = 0;
-        foreach (var tileStateSpentCoins in tileStates)
+        foreach (var tileState in tileStates)
         {
-            necessaryCoins += tileStateSpentCoins.SumDecorationsCost - tileStateSpentCoins.CoinsSpent;
+            necessaryCoins += tileState.SumDecorationsCost - tileState.CoinsSpent;
         }
         TileInventory.NecessaryCoinsSpentDictionary.Add(mapId, necessaryCoins);
     }
