@@ -59,11 +59,11 @@ public abstract class AnalyticsEventBase
     {
         var thisType = GetType();
         var properties = new Dictionary<string, object>();
-        var fields = thisType.GetProperties();
+        var propertyInfos = thisType.GetProperties();
 
-        foreach (var field in fields)
+        foreach (var property in propertyInfos)
         {
-            properties.Add(field.Name, field.GetValue(this));
+            properties.Add(property.Name, property.GetValue(this));
         }
 
         return properties;
