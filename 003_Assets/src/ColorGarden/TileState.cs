@@ -87,11 +87,11 @@ namespace ColorGarden
 
 		public void AddDecoration(Vector3Int coords)
 		{
-			Coords3D co = new Coords3D {x = coords.x, y = coords.y, z = coords.z};
-			var      or = Decorations.FirstOrDefault(d => d.x == co.x && d.y == co.y && d.z == co.z);
-			if(or == null)
+			Coords3D decoration = new Coords3D {x = coords.x, y = coords.y, z = coords.z};
+			var      existing = Decorations.FirstOrDefault(d => d.x == decoration.x && d.y == decoration.y && d.z == decoration.z);
+			if(existing == null)
 			{
-				Decorations.Add(co);
+				Decorations.Add(decoration);
 			}
 		}
 
@@ -116,18 +116,18 @@ namespace ColorGarden
 		/// </summary>
 		public List<Coords3D> GetDecorationsAlreadyDrawn()
 		{
-			var ans = new List<Coords3D>();
+			var drawnDecorations = new List<Coords3D>();
 
 			foreach(var block in BlocksAlreadyDrawn.Where(b => b.y == DecorationLevelHeight))
 			{
-				var or = Decorations.FirstOrDefault(d => d.x == block.x && d.y == block.y && d.z == block.z);
-				if(or != null)
+				var decoration = Decorations.FirstOrDefault(d => d.x == block.x && d.y == block.y && d.z == block.z);
+				if(decoration != null)
 				{
-					ans.Add(block);
+					drawnDecorations.Add(block);
 				}
 			}
 
-			return ans;
+			return drawnDecorations;
 		}
 
 		/// <summary>
@@ -142,17 +142,17 @@ namespace ColorGarden
 				return Decorations;
 			}
 
-			var               ans = new List<Coords3D>();
+			var               necessaryDecorations = new List<Coords3D>();
 			foreach(var decoration in Decorations)
 			{
-				var or = BlocksAlreadyDrawn.Where(b => b.y == DecorationLevelHeight).FirstOrDefault(b => b.x == decoration.x && b.y == decoration.y && b.z == decoration.z);
-				if(or == null)
+				var drawnBlock = BlocksAlreadyDrawn.Where(b => b.y == DecorationLevelHeight).FirstOrDefault(b => b.x == decoration.x && b.y == decoration.y && b.z == decoration.z);
+				if(drawnBlock == null)
 				{
-					ans.Add(decoration);
+					necessaryDecorations.Add(decoration);
 				}
 			}
 
-			return ans;
+			return necessaryDecorations;
 		}
 	}
 }
