@@ -51,9 +51,9 @@ namespace ColorGarden
         /// </summary>
         public TileState GetTileState(string key)
         {
-            TileState ans;
-            _tileDictionary.TryGetValue(key, out ans);
-            return ans;
+            TileState tileState;
+            _tileDictionary.TryGetValue(key, out tileState);
+            return tileState;
         }
     }
 }
