@@ -28,14 +28,12 @@ public class AnalyticsEventEndSession : AnalyticsEventBase
         {
             SetTileInventory();
 
-            var data = new Dictionary<string, object>(base.Data)
+            return new Dictionary<string, object>(base.Data)
             {
                 { "SessionLength", SessionLength },
                 { "TileInventory", TileInventory.GetTileInventoryAnalyticField(false) },
                 { "NecessaryTileInventory", TileInventory.GetTileInventoryAnalyticField(true) },
             };
-
-            return data;
         }
     }
 

@@ -19,12 +19,10 @@ public class AnalyticsEventStartSession : AnalyticsEventBase
             // Fills TileInventory on every read, so a second read Adds the same map ids again.
             SetTileInventory();
 
-            var data = new Dictionary<string, object>(base.Data)
+            return new Dictionary<string, object>(base.Data)
             {
                 { "TileInventory", TileInventory.ReachedStarsDictionary }
             };
-
-            return data;
         }
     }
 
