@@ -390,9 +390,7 @@ public static class AnalyticsManager
             {
                 using (StreamReader reader = new StreamReader(stream))
                 {
-                    string dataString = await reader.ReadToEndAsync();
-
-                    return dataString;
+                    return await reader.ReadToEndAsync();
                 }
             }
         }
