@@ -214,12 +214,10 @@ public static class AnalyticsManager
     {
         // Cached so that every later event carries the most recent level.
         _playerLevel = level;
-        var analyticsEventLevelUp = new AnalyticsEventLevelUp()
+        SendEvent(new AnalyticsEventLevelUp()
         {
 			level = level
-        };
-
-        SendEvent(analyticsEventLevelUp);
+        });
 		
 		// The AppsFlyer event is sent only when its executer exists; the internal event above is
 		// sent either way.
@@ -236,9 +234,7 @@ public static class AnalyticsManager
         // or time-scaled.
         startTime = Time.realtimeSinceStartup;
         
-        var analyticsEventStartSession = new AnalyticsEventStartSession(IdMaps);
-
-        SendEvent(analyticsEventStartSession);
+        SendEvent(new AnalyticsEventStartSession(IdMaps));
     }
 
     public static bool CheckIsSessionEnd()
@@ -278,12 +274,10 @@ public static class AnalyticsManager
         // waitTime is subtracted from the elapsed seconds. Example: 95.6 s elapsed with waitTime
         // 10 rounds to 86.
         var length = Mathf.RoundToInt(Time.realtimeSinceStartup - startTime - waitTime);
-        var analyticsEventEndSession = new AnalyticsEventEndSession(IdMaps)
+        SendEvent(new AnalyticsEventEndSession(IdMaps)
         {
             SessionLength = length,
-        };
-
-        SendEvent(analyticsEventEndSession);
+        });
     }
 
     /// <summary>
