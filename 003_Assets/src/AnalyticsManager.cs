@@ -327,13 +327,13 @@ public static class AnalyticsManager
                 });
 
                 // Base64 output is pure ASCII, so the ASCII encoding below loses no data.
-                string tmp = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(result));
+                string encoded = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(result));
                 Debug.Log( "Sending Analytic Event \n " + result );
 
-                byte[] bytes = Encoding.ASCII.GetBytes( tmp );
+                byte[] bytes = Encoding.ASCII.GetBytes( encoded );
                 if (AnalyticsEventSender.instance.UseAmazonSQS)
                 {
-                    AnalyticsEventSender.instance.SendEvent(bytes, tmp);
+                    AnalyticsEventSender.instance.SendEvent(bytes, encoded);
                 }
                 else
                 {
