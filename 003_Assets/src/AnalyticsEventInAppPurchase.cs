@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// adNumber, ErrorMessage-independent Receipt and the adNumber field are not put into Data; only
-/// the keys listed there are sent.
+/// The adNumber and Receipt fields are not put into Data; only the keys listed there are sent.
 /// </summary>
 public class AnalyticsEventInAppPurchase : AnalyticsEventBase
 {
