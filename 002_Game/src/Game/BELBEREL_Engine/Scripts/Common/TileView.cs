@@ -70,7 +70,7 @@ namespace Game.BELBEREL_Engine.Scripts.Common
         }
 
         /// <summary>
-        /// Declared with new rather than override, so it does not replace the base hover handler.
+        /// Hides the base method rather than overriding it, so it does not replace the base hover handler.
         /// </summary>
         public virtual void OnPointerEnter(PointerEventData eventData)
         {
