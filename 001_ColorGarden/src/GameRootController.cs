@@ -43,10 +43,10 @@ namespace ColorGarden
             }
         }
 
-        private async Task ShowTileBuilder(LobbyResult resultResult)
+        private async Task ShowTileBuilder(LobbyResult lobbyResult)
         {
             TileBuilderData tileBuilderData =
-                new TileBuilderData(resultResult.Coords, resultResult.SpendEnergy);
+                new TileBuilderData(lobbyResult.Coords, lobbyResult.SpendEnergy);
 
             OperationResult<TileBuilderResult> tileBuilderResult =
                 await this.CreateAndAddController<TileBuilderController, TileBuilderResult>(tileBuilderData);
