@@ -9,9 +9,9 @@ namespace ColorGarden.Communication.RequestConveyor
     public class Requester : ApiCommunication.API.Infra.Conveyor.RequestConveyor
     {
         public Requester(
-            RepeatRequestConveyorStep step1,
-            EnableCommunicationConveyorStep step2,
-            ExpiredSessionTokenRequestConveyorStep step3,
+            RepeatRequestConveyorStep repeatStep,
+            EnableCommunicationConveyorStep enableCommunicationStep,
+            ExpiredSessionTokenRequestConveyorStep expiredSessionTokenStep,
             ApiRequestManager apiRequestManager) : 
             base(apiRequestManager)
         {
@@ -19,7 +19,7 @@ namespace ColorGarden.Communication.RequestConveyor
             // retry.
             Steps = new IRequestConveyorStep[]
             {
-                step2, step1, step3
+                enableCommunicationStep, repeatStep, expiredSessionTokenStep
             };
         }
     }
