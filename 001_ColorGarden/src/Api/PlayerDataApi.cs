@@ -62,6 +62,6 @@ namespace ColorGarden.Api
     public interface IPlayerDataApi
     {
         Task<PlayerDataResponse> GetData();
-        Task<SetPlayerDataResponse> SetData(PlayerProgressData getPlayerProgress);
+        Task<SetPlayerDataResponse> SetData(PlayerProgressData data);
     }
 }
