@@ -34,8 +34,7 @@ namespace ColorGarden.Initialization.Service
         /// </summary>
         public async Task<AppsflyerConversionData> GetAppsflyerConversionData()
         {
-            var result = await _conversionDataSource.Task;
-            return result;
+            return await _conversionDataSource.Task;
         }
 
         /// <summary>

@@ -40,8 +40,7 @@ namespace ColorGarden.Communication.Authentication.Standalone
                 throw new NotSupportedException("Advertising is not supported on current platform");
             }
             
-            var uuid = await _taskCompletionSource.Task;
-            return uuid;
+            return await _taskCompletionSource.Task;
         }
     }
 }
