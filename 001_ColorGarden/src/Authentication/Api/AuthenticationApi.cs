@@ -26,10 +26,10 @@ namespace ColorGarden.Authentication.Api
         /// presumably handed back to the caller rather than being treated as a transport failure.
         /// </summary>
         private static readonly RpcAddress LoginRpc =
-            new RpcAddress(ServerCommunicator.Login, "login", placement: RequestPlacement.Body, method: HttpMethod.Post)
+            new RpcAddress(ServerCommunicator.Login, LoginMethod, placement: RequestPlacement.Body, method: HttpMethod.Post)
                 .WithExpectNonSuccessStatusCode();
 
-        private static readonly RpcAddress RefreshRpc = new RpcAddress(ServerCommunicator.Login, "refresh",
+        private static readonly RpcAddress RefreshRpc = new RpcAddress(ServerCommunicator.Login, RefreshMethod,
                 placement: RequestPlacement.Body, method: HttpMethod.Post)
             .WithExpectNonSuccessStatusCode();
 
