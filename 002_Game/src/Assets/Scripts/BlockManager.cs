@@ -186,7 +186,7 @@ namespace Assets.Scripts
 			}
 
 			// Layers 0 and 1 keep their default IsActive state.
-			if (coord.y >= 2)
+			if (coord.y >= TileMapData.DECORATION_HEIGHT)
 				newBlock.IsActive = isActive;
 			newBlock.name = $"Block:[{coord.x},{coord.y},{coord.z}]";
 
@@ -357,7 +357,7 @@ namespace Assets.Scripts
 			{
 				// Only blocks with DecorationLevel 2 or more are switched; colored blocks stay
 				// active whatever id is picked.
-				if (block.DecorationLevel >= 2)
+				if (block.DecorationLevel >= TileMapData.DECORATION_HEIGHT)
 				{
 					block.IsActive = block.Id == id || block.IsColored ;
 				}

@@ -177,7 +177,7 @@ namespace Assets.Game.BELBEREL_Engine.LevelEditor2.Scripts
                         var alreadyExist = CheckBlocAlreadyExist(x, y, z);
                         // From layer 2 upward only blocks already drawn in the tile state are
                         // shown; lower layers always draw.
-                        if(alreadyExist == false && y >= 2)
+                        if(alreadyExist == false && y >= TileMapData.DECORATION_HEIGHT)
                             continue;
 
                         // Blocks already drawn use the gray-off material; others are drawn gray.
