@@ -114,7 +114,7 @@ namespace ColorGarden.TileBuilder
                 
                 // Levels 0 and 1 are free; from height 2 every button shows the tile's
                 // DecorationCost.
-                var price = height >= 2 ? _tileData.DecorationCost : 0;
+                var price = height >= TileMapData.DECORATION_HEIGHT ? _tileData.DecorationCost : 0;
                 blockButtonInfos.Add(
                     new BlockButtonInfo()
                     {
