@@ -72,7 +72,7 @@ namespace ColorGarden.Lobby.Controllers
             _gameResourcesConfig.MaxEnergyAmount = _cheatPopup.EnergyCap;
             _gameResourcesConfig.HarvestingCoinsPeriod = _cheatPopup.HarvestingRewardPeriod;
             _gameResourcesConfig.HarvestingCoinsUpdateUIPeriod = _cheatPopup.HarvestingUpdateUI;
-            _gameResourcesConfig.OfflinePaidCoinsMultiplier = _cheatPopup.HarvestingOfflineRateTi;
+            _gameResourcesConfig.OfflinePaidCoinsMultiplier = _cheatPopup.HarvestingOfflineRate;
             _gameResourcesConfig.StartCoinsForNewUsers = _cheatPopup.StartNewUserCoins;
             _gameResourcesConfig.StartCoinsPerPeriod = _cheatPopup.InitHarvestingPerMin;
 

@@ -30,7 +30,7 @@ namespace ColorGarden.Lobby.Views.Popups
         public int EnergyCap => ReadInt(_energyCap);
         public int InitHarvestingPerMin => ReadInt(_initHarvestingPerMin);
         public int HarvestingPerStar => ReadInt(_harvestingPerStar);
-        public float HarvestingOfflineRateTi => ReadFloat(_harvestingOfflineRate);
+        public float HarvestingOfflineRate => ReadFloat(_harvestingOfflineRate);
         public float HarvestingRewardPeriod => ReadFloat(_harvestingRewardPeriod);
         public float HarvestingUpdateUI => ReadFloat(_harvestingUpdateUI);
         public int StartNewUserCoins => ReadInt(_startNewUserCoins);
