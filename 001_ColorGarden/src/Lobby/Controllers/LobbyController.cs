@@ -162,7 +162,7 @@ namespace ColorGarden.Lobby.Controllers
             _gameManager.VipPurchaseCompleted += GameManagerOnVipPurchaseCompleted;
             _coinsView.CollectHarvestedCoinsClicked += CoinsViewOnCollectHarvestedCoinsClicked;
             _coinsView.AddMoreCoinsClicked += CoinsViewOnAddMoreCoinsClicked;
-            _blockBoxView.AddMoreCoinsClicked += BlockBoxViewOnAddMoreClicked;
+            _blockBoxView.AddMoreClicked += BlockBoxViewOnAddMoreClicked;
             _outOfEnergyPopup.AdRewardSubmitted += OutOfEnergyPopupOnAdRewardSubmitted;
             _mapUnlockAnimatedPopup.AnimationStarted += MapUnlockAnimatedPopupOnAnimationStarted;
             foreach (var vipPopupEvent in _vipPopupEvents)
@@ -183,7 +183,7 @@ namespace ColorGarden.Lobby.Controllers
             _gameManager.VipPurchaseCompleted -= GameManagerOnVipPurchaseCompleted;
             _coinsView.CollectHarvestedCoinsClicked -= CoinsViewOnCollectHarvestedCoinsClicked;
             _coinsView.AddMoreCoinsClicked -= CoinsViewOnAddMoreCoinsClicked;
-            _blockBoxView.AddMoreCoinsClicked -= BlockBoxViewOnAddMoreClicked;
+            _blockBoxView.AddMoreClicked -= BlockBoxViewOnAddMoreClicked;
             _outOfEnergyPopup.AdRewardSubmitted -= OutOfEnergyPopupOnAdRewardSubmitted;
             _mapUnlockAnimatedPopup.AnimationStarted -= MapUnlockAnimatedPopupOnAnimationStarted;
             foreach (var vipPopupEvent in _vipPopupEvents)

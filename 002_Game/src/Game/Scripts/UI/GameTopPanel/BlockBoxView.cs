@@ -28,7 +28,7 @@ namespace Game.Scripts.UI.GameTopPanel
     private int _blockEnergyAmount;
     
     
-    public event Action  AddMoreCoinsClicked;
+    public event Action  AddMoreClicked;
     
     /// <summary>
     /// Optional: the add-more click still raises its event when this is not set.
@@ -83,7 +83,7 @@ namespace Game.Scripts.UI.GameTopPanel
     private void HandleOnAddMoreClicked()
     {
       _viewAudioManager?.PlaySound("ButtonClicked", "", PlayType.OneShot, false);
-      AddMoreCoinsClicked?.Invoke();
+      AddMoreClicked?.Invoke();
     }
   }
 }

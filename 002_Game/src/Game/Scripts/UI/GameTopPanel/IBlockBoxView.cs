@@ -8,7 +8,7 @@ namespace Game.Scripts.UI.GameTopPanel
         /// <summary>
         /// Raised when more is requested from the block box.
         /// </summary>
-        event Action AddMoreCoinsClicked;
+        event Action AddMoreClicked;
         string TimeValue { get; set; }
         int BlockEnergyAmount { get; set; }
         /// <summary>
