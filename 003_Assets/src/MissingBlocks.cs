@@ -13,7 +13,7 @@ public class MissingBlocks
 	public void AddMapTile(string key)
 	{
 		if(MapTilesInventoryDictionary.ContainsKey(key))
-			MapTilesInventoryDictionary[key] = ++MapTilesInventoryDictionary[key];
+			MapTilesInventoryDictionary[key]++;
 		else
 		{
 			MapTilesInventoryDictionary.Add(key, 1);
