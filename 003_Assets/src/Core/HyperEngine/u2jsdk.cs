@@ -88,8 +88,8 @@ namespace Core.HyperEngine
 		public static void CallPosAds(params object[] args)
 		{
 			try {
-				AndroidJavaObject myActivity = getAndroidJavaClass ();
-				myActivity.CallStatic("showPosAds", args);
+				AndroidJavaObject android = getAndroidJavaClass ();
+				android.CallStatic("showPosAds", args);
 			}catch (Exception e) {
                 UnityEngine.Debug.Log("Error when com.eldario.infa.u2jgame showPosAds:"+e.Message);
             }
@@ -140,9 +140,9 @@ namespace Core.HyperEngine
 		public static void CallHideBanner()
 		{
 			try {
-				AndroidJavaObject myActivity = getAndroidJavaClass ();
+				AndroidJavaObject android = getAndroidJavaClass ();
 				object[] parameters = new object[0] {  };
-				myActivity.CallStatic ("hideBanner", parameters);
+				android.CallStatic ("hideBanner", parameters);
 			} catch (Exception e) {
                 UnityEngine.Debug.Log("Error when com.eldario.infa.u2jgame showPosAds:"+e.Message);
             }
