@@ -35,17 +35,17 @@ public static class PlayerProgression
 	{
 		if (_loadedData == null)
 		{
-			string jSONStr = PlayerPrefs.GetString(ProgressPlayerPrefKey, string.Empty);
+			string json = PlayerPrefs.GetString(ProgressPlayerPrefKey, string.Empty);
 			// The literal "null" is also treated as no save, because serializing null data
 			// produces that text.
-			if (StringUtil.IsNullOrEmpty(jSONStr) || jSONStr == "null")
+			if (StringUtil.IsNullOrEmpty(json) || json == "null")
             {
 				_loadedData = new PlayerProgressData();
 				FirstLaunch = true;
 			}
 			else
 			{
-				_loadedData = JsonUtil.Deserialize<PlayerProgressData>(jSONStr);
+				_loadedData = JsonUtil.Deserialize<PlayerProgressData>(json);
 				FirstLaunch = false;
 			}
 		}
@@ -55,8 +55,8 @@ public static class PlayerProgression
 	public static void SavePlayerProgress()
 	{
 		// Nothing is persisted until this is called.
-		string jSONStr = JsonUtil.Serialize(_loadedData);
-		PlayerPrefs.SetString(ProgressPlayerPrefKey, jSONStr);
+		string json = JsonUtil.Serialize(_loadedData);
+		PlayerPrefs.SetString(ProgressPlayerPrefKey, json);
 	}
 
 	public static void SetPlayerProgressData(PlayerProgressData loadedData)
