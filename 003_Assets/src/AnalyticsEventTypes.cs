@@ -26,7 +26,7 @@ public class AnalyticsEventTypes
             public const string StoreOpen = "Store_Open";
             public const string StoreClosed = "Store_Closed";
             /// <summary>
-            /// No event class above uses this name.
+            /// AnalyticsEventAcceptGDPR sends this name, written out as a literal.
             /// </summary>
             public const string AcceptGDPR = "GDPR";
 }

@@ -36,7 +36,7 @@ namespace Assets.Core.HyperEngine.Scripts.Meta
 	}
 
 	/// <summary>
-	/// The fields have no setters, so only the constructor sets X and Y.
+	/// The properties have no setters, so only the constructor sets X and Y.
 	/// </summary>
 	[System.Serializable, JsonObject]
 	public class Placement
