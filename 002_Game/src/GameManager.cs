@@ -401,7 +401,7 @@ public class GameManager : HyperBehaviour<BELBERELConfig>, IGameManager {
         // The tile is registered before its block is added. Adding the same block position twice
         // is skipped.
         _gameModel.UserProgression.TilesPersistency.AddTile(state);
-        Vector3Int pos = new Vector3Int(block.Coord.x, block.Coord.y, block.Coord.z);
+        Vector3Int pos = block.Coord;
 
         if (!state.ContainsBlock(pos))
             state.AddBlock(pos);
