@@ -79,7 +79,7 @@ namespace Assets.Scripts
 			// Keys are (block id, layer). Counts start at zero and are raised for each block still
 			// to be placed.
 			_requirements = new Dictionary<Tuple<int, int>, int>();
-			var idByIndexListForText = new Dictionary<Tuple<int, int>, int>();
+			var textIndexByIdAndLayer = new Dictionary<Tuple<int, int>, int>();
 			for (int h = 0; h < tileData.Height; h++)
 			{
 				var blocksInHeight = tileData.GetTileBlocksOrdered(h);
@@ -87,13 +87,13 @@ namespace Assets.Scripts
 				{
 					// The index k follows the order from GetTileBlocksOrdered and is passed to
 					// each block view.
-					idByIndexListForText.Add(Tuple.Create(blocksInHeight[k].Key,h), k);
+					textIndexByIdAndLayer.Add(Tuple.Create(blocksInHeight[k].Key,h), k);
 					_requirements.Add(Tuple.Create(blocksInHeight[k].Key, h), 0);
 				}
 			}
 
 			GridItOut(tileData, coord =>
-				BuildBlock(coord, tileData, tileState, idByIndexListForText)
+				BuildBlock(coord, tileData, tileState, textIndexByIdAndLayer)
 			);
 
 			TryToAddDragLocker(Blocks, _tileSize);
@@ -156,7 +156,7 @@ namespace Assets.Scripts
 			}
 		}
 
-		private void BuildBlock(Vector3Int coord, TileMapData tileData, TileState tileState,Dictionary<Tuple<int, int>, int> idByIndexListForText)
+		private void BuildBlock(Vector3Int coord, TileMapData tileData, TileState tileState,Dictionary<Tuple<int, int>, int> textIndexByIdAndLayer)
 		{
 			var data = tileData._blocks[coord.x, coord.y, coord.z];
 			if (data.Id == 0)
@@ -207,7 +207,7 @@ namespace Assets.Scripts
 				newBlock.SetColorPosition(GetBlockPosition(tileData, newBlock.Coord));
 			}
 			
-			newBlock.Init(idByIndexListForText[Tuple.Create(blockData.Id,coord.y)], position, blockData, graphic, completed: isActive);
+			newBlock.Init(textIndexByIdAndLayer[Tuple.Create(blockData.Id,coord.y)], position, blockData, graphic, completed: isActive);
 			newBlock.Clicked += OnClicked;
 			newBlock.PointerDown += OnPointerDown;
 			
