@@ -49,7 +49,7 @@ public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView, IVipPopupEvent 
         // Stops a fill still running so its buttons do not mix with the new grid.
         StopAllCoroutines();
         ClearGrid();
-        FillGrid(MonoSingleton<GameLogic>.instance.GameModel.CurrentMapData);
+        FillGrid(GameLogic.instance.GameModel.CurrentMapData);
     }
 
     public void SetActive(bool value) {
@@ -118,15 +118,15 @@ public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView, IVipPopupEvent 
     }
 
     private LevelButton CreateTile(TileMapData tileData, Vector2Int tileCoords, string mapName) {
-        TileState state = MonoSingleton<GameLogic>.instance.GameModel.GetTileState(mapName, tileCoords);
-        int maxStars = MonoSingleton<GameLogic>.instance.GameModel.GetRecommendedStarsAmountForLevel(tileData, state);
+        TileState state = GameLogic.instance.GameModel.GetTileState(mapName, tileCoords);
+        int maxStars = GameLogic.instance.GameModel.GetRecommendedStarsAmountForLevel(tileData, state);
         // The VIP lock only shows when the user lacks a subscription.
         bool isVip = tileData.IsVIP && !_userModel.IsVIPSubscribed;
 
         LevelButton lb = Instantiate(_levelButtonPrefab, _gridContainer);
         lb.SetStarProgression(state.EarnedStars, maxStars);
         lb.Initialize(
-            MonoSingleton<TileImageProvider>.instance.GetTileImage(mapName, tileCoords),
+            TileImageProvider.instance.GetTileImage(mapName, tileCoords),
             tileCoords,
             isVip, 
             state.IsBoughtByEnergy,
@@ -152,7 +152,7 @@ public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView, IVipPopupEvent 
     }
 
     private void LevelButtonOnLevelSelected(Vector2Int coords) {
-        MonoSingleton<TopPanelView>.instance.TryGoToTile(coords, false);
+        TopPanelView.instance.TryGoToTile(coords, false);
     }
 
     private void OnCloseButtonClick() {
@@ -170,8 +170,8 @@ public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView, IVipPopupEvent 
     /// </summary>
     private class TileComparer : IComparer<TileCompareKey> {
         public int Compare(TileCompareKey t1, TileCompareKey t2) {
-            TileState state1 = MonoSingleton<GameLogic>.instance.GameModel.GetTileState(t1.MapId, t1.Coords);
-            TileState state2 = MonoSingleton<GameLogic>.instance.GameModel.GetTileState(t2.MapId, t2.Coords);
+            TileState state1 = GameLogic.instance.GameModel.GetTileState(t1.MapId, t1.Coords);
+            TileState state2 = GameLogic.instance.GameModel.GetTileState(t2.MapId, t2.Coords);
 
             if (state1.EarnedStars > state2.EarnedStars) return -2;
             if (state1.EarnedStars < state2.EarnedStars) return 2;

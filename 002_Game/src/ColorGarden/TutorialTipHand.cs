@@ -54,13 +54,13 @@ namespace ColorGarden
 			}));
 
 			// Subscribed on every call; a repeated SetTipOn before a click adds the handler again.
-			MonoSingleton<BlockManager>.instance.BlockPointerDown += OnBlockClicked;
+			BlockManager.instance.BlockPointerDown += OnBlockClicked;
 		}
 
 		private void OnBlockClicked(DraggbleObject unused)
 		{
 			// Unsubscribes itself, so a single press hides the tip once.
-			MonoSingleton<BlockManager>.instance.BlockPointerDown -= OnBlockClicked;
+			BlockManager.instance.BlockPointerDown -= OnBlockClicked;
 			SetTipActive(false);
 
 			if (_panningRoutineCheck != null)

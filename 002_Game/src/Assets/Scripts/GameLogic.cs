@@ -42,7 +42,7 @@ namespace Assets.Scripts
         {
             BlockContainerData blocksContainer = new BlockContainerData();
             blocksContainer._blocks = new Dictionary<int, BlockData>();
-            foreach (var block in MonoSingleton<BlockManager>.instance.BlocksMetadata)
+            foreach (var block in BlockManager.instance.BlocksMetadata)
             {
                 blocksContainer._blocks.Add(block.Id, block);
             }
@@ -80,10 +80,10 @@ namespace Assets.Scripts
 
         private void OnMapDataLoaded(MapDescription map)
         {
-            MonoSingleton<GameUIManager>.instance.WorldNavBarTitel = map.name;
+            GameUIManager.instance.WorldNavBarTitel = map.name;
             // The map is loaded from the model's current map data, not from the map description
             // passed in.
-            StartCoroutine(MonoSingleton<TileManager>.instance.LoadMap(_gameModel.CurrentMapData, false));
+            StartCoroutine(TileManager.instance.LoadMap(_gameModel.CurrentMapData, false));
             GameManager.instance.SaveLastMapLoaded(map.id);
         }
 

@@ -94,7 +94,7 @@ namespace Assets.Scripts
             // Raised only after every cell is set up, so listeners see the complete map.
             MapLoaded?.Invoke();
 
-            MonoSingleton<TopPanelView>.instance.HandleLockedMap();
+            TopPanelView.instance.HandleLockedMap();
             // Frees textures released by reused tiles.
             Resources.UnloadUnusedAssets();
         }

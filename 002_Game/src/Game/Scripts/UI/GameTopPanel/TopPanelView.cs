@@ -382,7 +382,7 @@ namespace Game.Scripts.UI.GameTopPanel
         {
             // Stars affect both next-world availability and the coins-per-period rate, so both are
             // refreshed here.
-            MonoSingleton<GameUIManager>.instance.IsNextWorldAvailable = CheckIsNextWorldAvailable();
+            GameUIManager.instance.IsNextWorldAvailable = CheckIsNextWorldAvailable();
             _starsView.SetStars(amount);
             UpdateCoinsPerTimeData();
         }
@@ -495,7 +495,7 @@ namespace Game.Scripts.UI.GameTopPanel
             }
             else
             {
-                MonoSingleton<GameUIManager>.instance.IsNextWorldAvailable = CheckIsNextWorldAvailable();
+                GameUIManager.instance.IsNextWorldAvailable = CheckIsNextWorldAvailable();
                 HideLockMapViews();
             }
         }
