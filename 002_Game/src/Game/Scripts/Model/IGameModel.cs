@@ -18,7 +18,7 @@ namespace Game.Scripts.Model
         TileState CurrentLevelState { get; }
         MapData LastUnlockedMapData { get; }
 
-        void SetUserData(PlayerProgressData _loadedData);
+        void SetUserData(PlayerProgressData loadedData);
 
         void SaveUserData();
 
