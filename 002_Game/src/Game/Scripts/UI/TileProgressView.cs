@@ -25,8 +25,7 @@ namespace Game.Scripts.UI
       get
       {
         List<BesierPointInput> starPoints = new List<BesierPointInput>();
-        StarView[] starViews = _starComponent.StarViews;
-        foreach (StarView starView in starViews)
+        foreach (StarView starView in _starComponent.StarViews)
         {
           BesierPointInput input = new BesierPointInput();
           input.Point = starView.transform;
