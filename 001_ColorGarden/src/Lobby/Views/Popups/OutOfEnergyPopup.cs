@@ -46,7 +46,7 @@ namespace ColorGarden.Lobby.Views.Popups
         /// Read from the game model singleton on every access, so the ad cooldown always follows
         /// the current last unlocked map.
         /// </summary>
-        private string LastUnlockedMapID => MonoSingleton<Assets.Scripts.GameLogic>.instance.GameModel.LastUnlockedMapDescription.id;
+        private string LastUnlockedMapID => Assets.Scripts.GameLogic.instance.GameModel.LastUnlockedMapDescription.id;
 
         public void SetActive(bool isActive)
         {
@@ -83,7 +83,7 @@ namespace ColorGarden.Lobby.Views.Popups
         /// </summary>
         private void Update()
         {
-            _timerValue.text = MonoSingleton<Game.Scripts.UI.GameTopPanel.TopPanelView>.instance.BlockBoxTimerValue;
+            _timerValue.text = Game.Scripts.UI.GameTopPanel.TopPanelView.instance.BlockBoxTimerValue;
         }
 
         /// <summary>
