@@ -51,7 +51,7 @@ namespace ColorGarden.TileBuilder
 
         public long Price {set => _priceLabel.text = value.ToString("N0");}
 
-        public bool IsPriceVisible {set => _priceContainer.gameObject.SetActive(value);}
+        public bool IsPriceVisible {set => _priceContainer.SetActive(value);}
 
         private bool _isCompleted;
         private bool _isSelected;
